@@ -1,0 +1,33 @@
+using LantaTix.Base.Models.UiModels.Enums;
+
+namespace LantaTix.Base.Extensions
+{
+    public static class IterationsExtension
+    {
+        /// <summary>
+        /// Maps an iteration timeframe string to SprintStatusEnum. Null, empty or unknown text
+        /// gives None rather than throwing.
+        /// </summary>
+        public static SprintStatusEnum ToSprintStatusEnum(this string sprintStatusStirng)
+        {
+            if (string.IsNullOrEmpty(sprintStatusStirng))
+            {
+                return SprintStatusEnum.None;
+            }
+
+            // The match is case-sensitive, so "Past" or "CURRENT" fall to None. The literals must
+            // stay in step with SprintStatusTypeKeys.
+            switch (sprintStatusStirng)
+            {
+                case "past":
+                    return SprintStatusEnum.Past;
+                case "current":
+                    return SprintStatusEnum.Current;
+                case "future":
+                    return SprintStatusEnum.Future;
+                default:
+                    return SprintStatusEnum.None;
+            }
+        }
+    }
+}

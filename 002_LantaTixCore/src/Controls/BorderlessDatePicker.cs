@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace LantaTix.Core.Controls
+{
+    /// <summary>
+    /// Borderless date picker
+    /// </summary>
+    public class BorderlessDatePicker : DatePicker
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace LantaTix.Core.Controls
+{
+    /// <summary>
+    /// Borderless picker
+    /// </summary>
+    public class BorderlessPicker : Picker
+    {
+    }
+}

@@ -1,0 +1,40 @@
+using System.Reactive;
+using System.Reactive.Linq;
+using LantaTix.Core.Extensions;
+using LantaTix.Core.UserControls.Common;
+using LantaTix.Core.ViewModels;
+using Prism.Navigation;
+using Xamarin.Forms;
+
+namespace LantaTix.Core.UserControls
+{
+    public class CustomEntryWithTitle : CustomViewWithTitle
+    {
+        /// <summary>
+        /// Default mode is OneWayToSource, so an unqualified binding only writes input back to the
+        /// source. It has no CLR wrapper; XAML reaches it through this field.
+        /// </summary>
+        public static readonly BindableProperty TextValueProperty = BindableProperty.Create("TextValue", typeof(string), typeof(CustomEntryWithTitle), null, BindingMode.OneWayToSource);
+
+        /// <summary>
+        /// Separate from TextValue; setting Text does not feed TextValue.
+        /// </summary>
+        public static readonly BindableProperty TextProperty =
+            BindableProperty.Create(nameof(Text), typeof(string), typeof(CustomEntryWithTitle), default(string));
+
+        public string Text
+        {
+            get { return (string)GetValue(TextProperty); }
+            set { SetValue(TextProperty, value); }
+        }
+
+        public static readonly BindableProperty EntryKeyboardProperty =
+            BindableProperty.Create(nameof(EntryKeyboard), typeof(Keyboard), typeof(CustomEntryWithTitle), default(Keyboard));
+
+        public Keyboard EntryKeyboard
+        {
+            get { return (Keyboard)GetValue(EntryKeyboardProperty); }
+            set { SetValue(EntryKeyboardProperty, value); }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using LantaTix.Core.UserControls.Common;
+using Xamarin.Forms.Xaml;
+
+namespace LantaTix.Core.UserControls.ScrumProjectTypeViews
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TaskView : BaseProjectView
+    {
+        public TaskView()
+        {
+            // Builds the XAML layout, whose fields bind to this view's WorkItem.
+            InitializeComponent();
+        }
+    }
+}
