@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using LantaTix.Base.Helpers;
 using Prism.Ioc;
 using Prism.Mvvm;
 using Prism.Navigation;
@@ -15,6 +16,15 @@ namespace LantaTix.Base.Extensions
         /// When this is not null, NavigateFromMenu uses it instead of the service it was called on.
         /// </summary>
         public static INavigationService NavigationService = null;
+
+        /// <summary>
+        /// Navigation parameter keys; the strings are the ConstantHelper ones.
+        /// </summary>
+        public const string WorkItemUiModelNavigationParameter = ConstantHelper.WorkItemUiModel;
+
+        public const string TagNavigationParameter = ConstantHelper.Tag;
+
+        public const string NewLinkNavigationParameter = ConstantHelper.NewLinkNavigationParameter;
 
         #endregion
 

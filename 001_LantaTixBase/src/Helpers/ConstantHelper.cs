@@ -13,6 +13,8 @@ namespace LantaTix.Base.Helpers
 
         public const string Tag = "Tag";
 
+        public const string WorkItemUiModel = "WorkItemUiModel";
+
         public const string Title = "Title";
 
         public const string Subtitle = "Subtitle";

@@ -236,14 +236,14 @@ namespace LantaTix.Core.Managers
                 var links = responseData.Data?.Select(workItem => workItem.Links)
                     .Where(group => group != null)
                     .SelectMany(linksGroup => linksGroup)
-                    .Where(link => link.RelationType.RelationType != RelationTypeEnum.None)
+                    .Where(link => link.RelationType.RelationType != WorkItemRelationTypeEnum.None)
                     .ToList();
                 var linkedWorkItemsResult = await GetLinkedWorkItems(links, organizationName);
 
                 // The linked items result code replaces the code of the batch request. With no
-                // links, GetLinkedWorkItems returns InvalidInputObject, and that becomes the
-                // overall code even though the work items were loaded.
-                responseData.Code = linkedWorkItemsResult.Code;
+                // links, GetLinkedWorkItems returns InvalidInputObject, so the batch code is kept.
+                if (links.Count != 0)
+                    responseData.Code = linkedWorkItemsResult.Code;
                 if (linkedWorkItemsResult.Success && links.Count != 0)
                 {
                     foreach (var link in links)

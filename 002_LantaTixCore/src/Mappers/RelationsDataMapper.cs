@@ -6,7 +6,6 @@ using LantaTix.Base.Models.ApiModels.Enums;
 using LantaTix.Base.Models.ApiModels.FilterModels;
 using LantaTix.Base.Models.ApiModels.WorkItems;
 using LantaTix.Base.Models.UiModels;
-using LantaTix.Core.Converters;
 using static LantaTix.Base.Helpers.Settings;
 
 namespace LantaTix.Core.Mappers

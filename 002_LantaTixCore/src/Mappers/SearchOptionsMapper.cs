@@ -3,7 +3,6 @@ using System.Linq;
 using LantaTix.Base.Models.ApiModels.FilterModels;
 using LantaTix.Base.Models.UiModels.FilterModels;
 using LantaTix.Base.Models.UiModels.Enums;
-using LantaTix.Core.Converters;
 using static LantaTix.Base.Helpers.Settings;
 using LantaTix.Core.Helpers;
 

@@ -13,7 +13,7 @@ namespace LantaTix.Core.Mappers
         /// Builds a menu node and recurses through sub-pages; level is this node's depth and
         /// mainPage is 0 only for the top call.
         /// </summary>
-        public static WikiItemUiModel ToWikiItemUiModel(this WikiPageApiModel apiModel, int level, int mainPage)
+        public static WikiItemUiModel ToWikiItemUiModel(this WikiPageApiModel apiModel, int level = 0, int mainPage = 0)
         {
             if (apiModel != null)
             {

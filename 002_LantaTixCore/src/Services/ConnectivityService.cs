@@ -191,7 +191,7 @@ namespace LantaTix.Core.Services
 
                 try
                 {
-                    response = await client.GetAsync(ConstantHelper.PingUrl);
+                    response = await client.GetAsync(Base.Services.HttpClientService.MapUrl(ConstantHelper.PingUrl));
                 }
                 catch (Exception)
                 {
@@ -238,7 +238,7 @@ namespace LantaTix.Core.Services
             {
                 // Blocks a thread-pool thread on the request; it runs inside StartNew so the
                 // caller's thread is not held.
-                var response = client.GetAsync(ConstantHelper.PingUrl).Result;
+                var response = client.GetAsync(Base.Services.HttpClientService.MapUrl(ConstantHelper.PingUrl)).Result;
                 if (response != null && response.IsSuccessStatusCode)
                 {
                     return true;

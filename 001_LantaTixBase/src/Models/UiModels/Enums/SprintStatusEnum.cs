@@ -1,0 +1,13 @@
+namespace LantaTix.Base.Models.UiModels.Enums
+{
+    /// <summary>
+    /// Timeframe of an iteration.
+    /// </summary>
+    public enum SprintStatusEnum
+    {
+        None,
+        Past,
+        Current,
+        Future
+    }
+}
