@@ -37,6 +37,9 @@ namespace Host
             }
         }
 
+        /// <summary>Platform handlers for tap effects, by the id a RoutingEffect resolves (group.name), as a platform project exports them.</summary>
+        public static IDictionary<string, Action<VisualElement>> TapEffects => Screen.TapEffects;
+
         /// <summary>Creates the application on the UI thread, starts it and waits until the screen settles.</summary>
         public static Application Start(Func<Application> create)
         {
@@ -77,18 +80,11 @@ namespace Host
         public static string Render() => UiThread.Run(() =>
         {
             var lines = new List<string> { Screen.Read().ToString() };
-            var messages = UserDialogs.Instance.Messages;
-            for (; _dialogs < messages.Count; _dialogs++)
-                lines.Add($">> {messages[_dialogs]}");
             lock (_notes)
             {
+                Note(null);
                 lines.AddRange(_notes.Select(n => $">> {n}"));
                 _notes.Clear();
-            }
-            lock (UiThread.Errors)
-            {
-                lines.AddRange(UiThread.Errors.Select(e => $">> {e}"));
-                UiThread.Errors.Clear();
             }
             return string.Join(Environment.NewLine, lines) + Environment.NewLine;
         }, false);
@@ -130,10 +126,19 @@ namespace Host
             }
         }
 
+        /// <summary>
+        /// Keeps a message for the next screen, after the dialogs shown before it.
+        /// </summary>
         internal static void Note(string note)
         {
             lock (_notes)
-                _notes.Add(note);
+            {
+                var dialogs = UserDialogs.Instance.Messages;
+                for (; _dialogs < dialogs.Count; _dialogs++)
+                    _notes.Add(dialogs[_dialogs].ToString());
+                if (note != null)
+                    _notes.Add(note);
+            }
         }
 
         /// <summary>

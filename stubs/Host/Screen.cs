@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Xamarin.Forms;
@@ -23,8 +24,6 @@ namespace Host
             public List<string> Texts = new List<string>();
             public Element Element;
             public Action<string> Tap;
-            public int Inner;
-            public int InnerEnd;
 
             public string Name => Texts.FirstOrDefault() ?? "";
 
@@ -42,6 +41,8 @@ namespace Host
         private static readonly ConditionalWeakTable<Element, Dictionary<object, (DataTemplate Template, Element View)>> _realized =
             new ConditionalWeakTable<Element, Dictionary<object, (DataTemplate, Element)>>();
 
+        private static readonly FieldInfo _inner = typeof(RoutingEffect).GetField("Inner", BindingFlags.NonPublic | BindingFlags.Instance);
+
         private readonly List<string> _lines = new List<string>();
         private readonly List<List<string>> _collectors = new List<List<string>>();
         private string _label;
@@ -52,9 +53,6 @@ namespace Host
         public readonly List<WebView> WebViews = new List<WebView>();
         public readonly List<ItemsView> Lists = new List<ItemsView>();
 
-        /// <summary>
-        /// Platform handlers for tap effects by the effect's id, as a platform project exports them.
-        /// </summary>
         public static readonly Dictionary<string, Action<VisualElement>> TapEffects = new Dictionary<string, Action<VisualElement>>();
 
         /// <summary>
@@ -129,7 +127,7 @@ namespace Host
 
         private Target AddTap(Element element, Action<string> tap, string text = null)
         {
-            var target = new Target { Element = element, Tap = tap, Inner = Taps.Count + 1 };
+            var target = new Target { Element = element, Tap = tap };
             if (text != null)
                 target.Texts.Add(text);
             Taps.Add(target);
@@ -154,7 +152,9 @@ namespace Host
             var gesture = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
             if (gesture != null)
                 return _ => gesture.SendTapped(view);
-            var effect = view.Effects.Select(e => e.ResolveId).FirstOrDefault(id => id != null && TapEffects.ContainsKey(id));
+            // A routing effect keeps the id it resolves in the effect it wraps.
+            var effect = view.Effects.Select(e => e is RoutingEffect ? (Effect)_inner.GetValue(e) : e)
+                .Select(e => e?.ResolveId).FirstOrDefault(id => id != null && TapEffects.ContainsKey(id));
             if (effect != null)
                 return _ => TapEffects[effect](view);
             return null;
@@ -183,6 +183,16 @@ namespace Host
                 case Button button:
                     Add(button.IsEnabled ? $"[{button.Text}]" : $"[{button.Text}] (disabled)", button.Text);
                     AddTap(button, _ => button.SendClicked(), button.Text);
+                    break;
+                case Image image when tap != null:
+                    // A tappable icon is named by its image file, so a tap can name it.
+                    var icon = (image.Source as FileImageSource)?.File;
+                    Add($"[{icon}]", icon);
+                    break;
+                case ImageButton imageButton:
+                    var file = (imageButton.Source as FileImageSource)?.File;
+                    Add($"[{file}]", file);
+                    AddTap(imageButton, _ => imageButton.SendClicked(), file);
                     break;
                 case Entry entry:
                     AddField(entry, FieldName(entry.Placeholder), entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? "***" : entry.Text);
@@ -267,10 +277,7 @@ namespace Host
             }
 
             if (target != null)
-            {
                 _collectors.Remove(target.Texts);
-                target.InnerEnd = Taps.Count;
-            }
         }
 
         private static void Select(SelectableItemsView view, object item)
@@ -316,6 +323,7 @@ namespace Host
             var view = Realize(list, item, template);
             var start = _lines.Count;
             var target = select == null ? new Target() : AddTap(view, null);
+            var first = Taps.Count;
             _collectors.Add(target.Texts);
             _depth++;
             switch (view)
@@ -336,7 +344,7 @@ namespace Host
             }
             _depth--;
             _collectors.Remove(target.Texts);
-            target.InnerEnd = Taps.Count;
+            var inner = Taps.GetRange(first, Taps.Count - first);
 
             var indent = new string(' ', _depth * 2);
             var lines = _lines.Skip(start).ToList();
@@ -352,7 +360,6 @@ namespace Host
 
             if (select == null)
                 return;
-            var inner = Taps.GetRange(target.Inner, target.InnerEnd - target.Inner);
             target.Tap = query =>
             {
                 var gesture = Best(inner.Where(t => t.Element is View v && GestureTap(v) != null), query);

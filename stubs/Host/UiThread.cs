@@ -32,11 +32,6 @@ namespace Host
         private static int _operations;
         private static int _settledOperations;
 
-        /// <summary>
-        /// Exceptions that escaped work on the UI thread, not yet printed.
-        /// </summary>
-        public static readonly List<string> Errors = new List<string>();
-
         public static bool IsCurrent => Thread.CurrentThread == _thread;
 
         private static long Now => _clock.ElapsedMilliseconds;
@@ -178,8 +173,7 @@ namespace Host
                 catch (Exception e)
                 {
                     Console.Error.WriteLine(e);
-                    lock (Errors)
-                        Errors.Add($"Error: {e.GetType().Name}: {e.Message}");
+                    Phone.Note($"Error: {e.GetType().Name}: {e.Message}");
                 }
 
                 lock (_lock)

@@ -15,7 +15,6 @@ using LantaTix.Base.Models.ApiModels.Enums;
 using LantaTix.Base.Models.UiModels;
 using LantaTix.Base.Models.UiModels.Enums;
 using LantaTix.Core.Mappers;
-using LantaTix.Core.Models.Common;
 using LantaTix.Core.Resources;
 using LantaTix.Core.ViewModels.Common;
 using LantaTix.Core.ViewModels.Popups;
@@ -414,7 +413,7 @@ namespace LantaTix.Core.ViewModels
         /// <param name="selectedWorkItem">Selected Work Item.</param>
         private async Task BacklogItemSelected(BacklogItemUiModel selectedWorkItem)
         {
-            await NavigationService.Navigate<NewWorkItemPageViewModel>(navigationParameters: new NavigationParameters { { "WorkItemUiModel", selectedWorkItem.ParentWorkItem } });
+            await NavigationService.Navigate<NewWorkItemPageViewModel>(parameters: new NavigationParameters { { "WorkItemUiModel", selectedWorkItem.ParentWorkItem } });
         }
 
         private async Task ExecuteTermSearch(string term)
@@ -477,7 +476,7 @@ namespace LantaTix.Core.ViewModels
                 return;
             }
 
-            await NavigationService.Navigate<BacklogsFilterPopupViewModel>(navigationParameters: new NavigationParameters
+            await NavigationService.Navigate<BacklogsFilterPopupViewModel>(parameters: new NavigationParameters
             {
                 {
                     "FilterModelNavigationConstatn", FilterModel.Clone()

@@ -204,7 +204,7 @@ namespace LantaTix.Core.ViewModels
                 var organizationName = Settings.CurrentOrganization?.OrganizationName;
                 //Get Projects
                 var getProjectsResponse =
-                    await MakeRequest(_projectsApiService.GetProjects(organizationName), showProgress: true);
+                    await MakeRequest(_projectsApiService.GetProjects(organizationName), showLoading: true);
                 // On a failed request ProjectList stays empty and no project is selected.
                 if (getProjectsResponse.Success)
                 {

@@ -1,5 +1,4 @@
 using LantaTix.Base.Extensions;
-using LantaTix.Base.Models.ApiModels.Requests;
 using LantaTix.Base.Models.ApiModels.WorkItems;
 using LantaTix.Base.Models.UiModels;
 using LantaTix.Core.ViewModels.Common;

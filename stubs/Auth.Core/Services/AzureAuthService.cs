@@ -7,6 +7,7 @@ using System.Web;
 using Auth.Core.Constants;
 using LantaTix.Base.Contracts.Services;
 using LantaTix.Base.Models.ApiModels;
+using LantaTix.Base.Services;
 using Newtonsoft.Json;
 
 namespace Auth.Core.Services
@@ -41,7 +42,7 @@ namespace Auth.Core.Services
         {
             try
             {
-                using (var response = await _httpClient.PostAsync(Map(AuthenticationParameters.TokenUrl), new FormUrlEncodedContent(form)))
+                using (var response = await _httpClient.PostAsync(HttpClientService.MapUrl(AuthenticationParameters.TokenUrl), new FormUrlEncodedContent(form)))
                 {
                     return response.IsSuccessStatusCode
                         ? JsonConvert.DeserializeObject<AuthTokenApiModel>(await response.Content.ReadAsStringAsync())
@@ -52,14 +53,6 @@ namespace Auth.Core.Services
             {
                 return null;
             }
-        }
-
-        private static Uri Map(string url)
-        {
-            var uri = new Uri(url);
-            return Uri.TryCreate(Environment.GetEnvironmentVariable("LANTATIX_SERVER"), UriKind.Absolute, out var server)
-                ? new UriBuilder(uri) { Scheme = server.Scheme, Host = server.Host, Port = server.Port }.Uri
-                : uri;
         }
     }
 }

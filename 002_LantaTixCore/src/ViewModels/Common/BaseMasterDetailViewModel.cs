@@ -108,7 +108,7 @@ namespace LantaTix.Core.ViewModels.Common
         private async void OnMessageReceived(MessageModel obj)
         {
             await NavigationService.ResetNavigation<MasterDetailViewModel, CustomMasterDetailNavigationPageViewModel,
-                OverviewViewModel>(shouldDelayNavigation: true);
+                OverviewViewModel>();
         }
         #endregion
 

@@ -7,7 +7,6 @@ using LantaTix.Base.Contracts.Managers;
 using LantaTix.Base.Exceptions;
 using LantaTix.Base.Extensions;
 using LantaTix.Base.Helpers;
-using LantaTix.Base.Models.ApiModels.Requests.InPath;
 using LantaTix.Base.Models.UiModels;
 using LantaTix.Base.Models.UiModels.Enums;
 using LantaTix.Core.Mappers;

@@ -7,7 +7,6 @@ using LantaTix.Base.Extensions;
 using LantaTix.Base.Helpers;
 using LantaTix.Base.Models.UiModels;
 using LantaTix.Base.Models.UiModels.Enums;
-using LantaTix.Core.Extentions;
 using LantaTix.Core.ViewModels.Common;
 using Prism.Navigation;
 
@@ -49,7 +48,7 @@ namespace LantaTix.Core.ViewModels.Popups
             // two entries.
             model.Priority = model.AvailablePriorities[1];
 
-            var p = new NavigationParameters { { NavigationConstants.WorkItemUiModel, model }, };
+            var p = new NavigationParameters { { ConstantHelper.WorkItemUiModel, model }, };
             await NavigationService.Navigate<NewWorkItemPageViewModel>(p);
         }));
 

@@ -82,7 +82,7 @@ namespace LantaTix.Core.ViewModels.Popups
                 var initAssigneeId = string.Empty;
                 var noneAssigneeDisplayName = string.Empty;
 
-                if (parameters.TryGetValue(NavigationConstants.FilterModelNavigationConstatn, out IterationFilterUiModel filterModel))
+                if (parameters.TryGetValue(ConstantHelper.FilterModelNavigationConstant, out IterationFilterUiModel filterModel))
                 {
                     initIterationId = filterModel.Iteration?.Id;
                     initAssigneeId = filterModel.Assignee?.Id;
@@ -90,19 +90,19 @@ namespace LantaTix.Core.ViewModels.Popups
                     FilterModel = filterModel;
                 }
 
-                if (parameters.TryGetValue(NavigationConstants.IterationsLisNavigationConstant, out IEnumerable<IterationUiModel> iterationsList))
+                if (parameters.TryGetValue(ConstantHelper.IterationsLisNavigationConstant, out IEnumerable<IterationUiModel> iterationsList))
                 {
                     Iterations = new ObservableCollection<IterationUiModel>(iterationsList);
                     // Uses the matching instance from Iterations, or null when no id matches.
                     FilterModel.Iteration = Iterations.FirstOrDefault(iteration => iteration.Id == initIterationId);
                 }
 
-                if (parameters.TryGetValue(NavigationConstants.AvailableAssigneesListNavigationConstant, out IEnumerable<TeamMemberModel> assigneesList))
+                if (parameters.TryGetValue(ConstantHelper.AvailableAssigneesListNavigationConstant, out IEnumerable<TeamMemberModel> assigneesList))
                 {
                     SetupAssignees(assigneesList);
                 }
 
-                if (parameters.TryGetValue(NavigationConstants.WorkItemTypesNavigationConstant, out IEnumerable<WorkItemType> workItemTypes))
+                if (parameters.TryGetValue(ConstantHelper.WorkItemTypesNavigationConstant, out IEnumerable<WorkItemType> workItemTypes))
                 {
                     var workItemTypesListArg = workItemTypes.ToList();
                     SetupWorkItemTypes(workItemTypesListArg);
@@ -157,7 +157,7 @@ namespace LantaTix.Core.ViewModels.Popups
             {
                 var parameters = new NavigationParameters
                     {
-                        { NavigationConstants.FilterModelNavigationConstatn, FilterModel.Clone() },
+                        { ConstantHelper.FilterModelNavigationConstant, FilterModel.Clone() },
                     };
 
                 await NavigationService.GoBackAsync(parameters);
