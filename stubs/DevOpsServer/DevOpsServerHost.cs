@@ -37,7 +37,7 @@ public static class DevOpsServerHost
 
     static async Task Handle(HttpContext h, Store s)
     {
-        var c = new Ctx { H = h, S = s, Base = $"{h.Request.Scheme}://{h.Request.Host}" };
+        var c = new Ctx { H = h, S = s, Base = $"{h.Request.Scheme}://{h.Request.Host}", Org = (string)s.Org["name"] };
         IResult result;
         try
         {
@@ -81,8 +81,9 @@ public static class DevOpsServerHost
             if (method != req.Method || pre.Length < spec.Count(char.IsUpper) || pre.Length > spec.Length || ps.Length != rest.Length
                 || ps.Where((p, i) => p != "*" && !Eq(p, rest[i])).Any()) continue;
             c.V = rest.Where((_, i) => ps[i] == "*").ToArray();
-            if (pre.Length > 0 && !Eq(pre[0], (string)c.S.Org["name"]) && !(spec[0] == 'o' && pre[0] == ""))
+            if (pre.Length > 0 && !c.S.Orgs.Any(o => Eq(pre[0], (string)o["name"])) && !(spec[0] == 'o' && pre[0] == ""))
                 throw new HttpError(404, $"VS800075: The organization '{pre[0]}' does not exist.");
+            if (pre.Length > 0 && pre[0] != "") c.Org = pre[0];
             if (pre.Length > 1) c.P = c.S.Project(pre[1]);
             if (pre.Length > 2 && pre[2] != "" && !Eq(pre[2], c.P.TeamId) && !Eq(pre[2], c.P.TeamName))
                 throw new HttpError(404, $"VS800079: The team '{pre[2]}' does not exist in project {c.P.Name}.");
@@ -149,7 +150,7 @@ public static class DevOpsServerHost
     /// </summary>
     static readonly (string, string, Func<Ctx, JsonNode>)[] Routes =
     {
-        ("GET", "O/projects", c => List(c.S.Projects.Select(p => ProjectJson(c, p)))),
+        ("GET", "O/projects", c => List(c.S.Projects.Where(p => Eq(p.OrgName, c.Org)).Select(p => ProjectJson(c, p)))),
         ("GET", "O/projects/*", c =>
         {
             var p = c.S.Project(c.V[0]);
@@ -327,7 +328,7 @@ public static class DevOpsServerHost
             }));
             return new JsonObject { ["count"] = total, ["results"] = results, ["workItems"] = results.DeepClone(), ["infoCode"] = 0, ["facets"] = new JsonObject() };
         }),
-        ("GET", "o/accounts", c => List((Eq(c.Q("memberId"), (string)c.S.Users[0]["originId"]) ? new[] { c.S.Org } : new JsonObject[0]).Select(o => new JsonObject
+        ("GET", "o/accounts", c => List((Eq(c.Q("memberId"), (string)c.S.Users[0]["originId"]) ? c.S.Orgs : new List<JsonObject>()).Select(o => new JsonObject
         {
             ["accountId"] = (string)o["id"], ["accountName"] = (string)o["name"], ["organizationId"] = (string)o["id"], ["organizationName"] = (string)o["name"],
             ["accountUri"] = $"{c.Base}/{o["name"]}/", ["properties"] = new JsonObject()
@@ -418,7 +419,14 @@ public static class DevOpsServerHost
             ["rel"] = r.Type, ["type"] = r.Type, ["url"] = c.Url("_apis/wit/workItems/" + r.To), ["uri"] = c.Url("_apis/wit/workItems/" + r.To),
             ["attributes"] = new JsonObject { ["isLocked"] = false, ["name"] = c.S.LinkName(r.Type), ["comment"] = r.Comment }
         }));
-        return new JsonObject { ["id"] = i.Id, ["rev"] = i.Rev, ["fields"] = fields, ["relations"] = Relations(), ["links"] = Relations(), ["url"] = c.Url("_apis/wit/workItems/" + i.Id) };
+        var item = new JsonObject { ["id"] = i.Id, ["rev"] = i.Rev, ["fields"] = fields, ["url"] = c.Url("_apis/wit/workItems/" + i.Id) };
+        // A read carries the relations only when asked for ($expand relations or all); a write always does.
+        if (c.H.Request.Method != "GET" || c.Q("$expand")?.ToLowerInvariant() is "relations" or "all")
+        {
+            item["relations"] = Relations();
+            item["links"] = Relations();
+        }
+        return item;
     }
 
     static JsonObject Target(Ctx c, int id) => new() { ["id"] = id.ToString(), ["url"] = c.Url("_apis/wit/workItems/" + id) };
@@ -492,7 +500,7 @@ class Ctx
     public Proj P;
     public string[] V;
     public string Base;
-    public string Org => (string)S.Org["name"];
+    public string Org;
     public string Q(string key) => H.Request.Query.TryGetValue(key, out var v) ? v.ToString() : null;
     public string Url(string path) => $"{Base}/{Org}/{path}";
 }

@@ -22,7 +22,7 @@ class Col { public string Id, Name; public int Rank; public Dictionary<string, s
 
 class Proj
 {
-    public string Id, Name, Desc, TeamId, TeamName, Bugs, WikiId;
+    public string Id, Name, Desc, TeamId, TeamName, Bugs, WikiId, OrgName;
     public JsonObject Process;
     public List<string> Members, Hidden;
     public List<Iter> Iters = new();
@@ -37,6 +37,7 @@ class Store
     public JsonArray Users, Processes;
     public string Avatar;
     public List<Proj> Projects = new();
+    public List<JsonObject> Orgs = new();
     public SortedDictionary<int, Item> Items = new();
     public JsonArray Feedback = new();
     public HashSet<string> Codes = new(), Refresh = new();
@@ -46,6 +47,7 @@ class Store
     {
         var seed = JsonNode.Parse(File.ReadAllText(file), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject();
         Org = seed["organization"].AsObject();
+        Orgs.Add(Org);
         States = seed["states"].AsObject();
         LinkTypes = seed["linkTypes"].AsObject();
         Users = seed["users"].AsArray();
@@ -66,6 +68,10 @@ class Store
                 Members = pj["members"].AsArray().Select(x => (string)x).ToList(),
                 WikiId = (string)pj["wiki"]["id"]
             };
+            // A project of another organization names it; the others belong to the first.
+            var org = pj["organization"]?.AsObject() ?? Org;
+            if (!Orgs.Contains(org)) Orgs.Add(org);
+            p.OrgName = (string)org["name"];
             foreach (var i in pj["iterations"].AsArray())
             {
                 var start = monday.AddDays(14 * (int)i["offset"]);
@@ -243,6 +249,8 @@ class Store
                 if (o == "test") continue;
                 if (o == "remove" || Norm(name, value) is not JsonNode v) f.Remove(name);
                 else f[name] = name == "System.Tags" ? string.Join("; ", v.ToString().Split(';').Select(t => t.Trim()).Where(t => t != "")) : v;
+                // A field set to an empty text is cleared, so answers leave it out as the service does.
+                if (f[name] is JsonValue e && e.ToString() == "") f.Remove(name);
             }
             else if (path == "/relations/-" && o == "add")
             {

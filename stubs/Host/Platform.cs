@@ -81,7 +81,7 @@ namespace Host
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => _http.GetStreamAsync(Browser.Map(uri), cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new Store();
 
         public void OpenUriAction(Uri uri) => Phone.Note($"Open: {uri}");
 
@@ -91,6 +91,29 @@ namespace Host
         /// Nothing is drawn, so native views take no room.
         /// </summary>
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
+
+        /// <summary>
+        /// The app's own file store (the image cache asks for it), a folder under the temp folder.
+        /// </summary>
+        private class Store : IIsolatedStorageFile
+        {
+            private static readonly string _root = Path.Combine(Path.GetTempPath(), "lantatix-host-store");
+
+            private static string Full(string path) => Path.Combine(_root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+        }
 
         private class PhoneInfo : DeviceInfo
         {

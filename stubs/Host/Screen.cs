@@ -184,10 +184,12 @@ namespace Host
                     Add(button.IsEnabled ? $"[{button.Text}]" : $"[{button.Text}] (disabled)", button.Text);
                     AddTap(button, _ => button.SendClicked(), button.Text);
                     break;
-                case Image image when tap != null:
-                    // A tappable icon is named by its image file, so a tap can name it.
-                    var icon = (image.Source as FileImageSource)?.File;
-                    Add($"[{icon}]", icon);
+                case Image image when tap != null || GestureTap(image.Parent) != null:
+                    // A tappable icon (or picture, such as an avatar) is named by its image file or the
+                    // last part of its address, so a tap can name it.
+                    var icon = (image.Source as FileImageSource)?.File ?? (image.Source as UriImageSource)?.Uri.Segments.Last();
+                    if (icon != null)
+                        Add($"[{icon}]", icon);
                     break;
                 case ImageButton imageButton:
                     var file = (imageButton.Source as FileImageSource)?.File;

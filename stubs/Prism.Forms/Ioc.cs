@@ -3,6 +3,7 @@
 using System;
 using Prism.Mvvm;
 using Unity;
+using Unity.Injection;
 using Unity.Resolution;
 
 namespace Prism.Ioc
@@ -133,7 +134,12 @@ namespace Prism.Ioc
         /// </summary>
         public static void RegisterForNavigation(this IContainerRegistry container, Type viewType, string name = null)
         {
-            container.Register(typeof(object), viewType, name ?? viewType.Name);
+            // Navigation fills the page, so a page with a parameterless constructor is made with it
+            // (else a NavigationPage would get a blank root page from the container).
+            if (container is UnityContainerExtension unity && viewType.GetConstructor(Type.EmptyTypes) != null)
+                unity.Instance.RegisterType(typeof(object), viewType, name ?? viewType.Name, new InjectionConstructor());
+            else
+                container.Register(typeof(object), viewType, name ?? viewType.Name);
         }
 
         public static void RegisterForNavigation<TView>(this IContainerRegistry container, string name = null)

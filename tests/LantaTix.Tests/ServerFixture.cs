@@ -26,7 +26,7 @@ namespace LantaTix.Tests
     /// Starts the stand-in server once per run on a free loopback port, points LANTATIX_SERVER at
     /// it, signs in as the program does and wires the program's services and managers by hand.
     /// </summary>
-    public class ServerFixture : IAsyncLifetime
+    public partial class ServerFixture : IAsyncLifetime
     {
         public const string Organization = "lantatix-demo";
 

@@ -26,6 +26,12 @@ namespace LantaTix.Core.Controls
         /// </summary>
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
 
+        public DraggableListView()
+        {
+            // A tap on a row selects it, also when that row is already the selected one.
+            ItemTapped += (sender, e) => RaiseItemSelected(e.Item, e.ItemIndex);
+        }
+
         /// <summary>
         /// Scroll to next in parent carousel list
         /// </summary>

@@ -36,7 +36,7 @@ namespace LantaTix.Core.Mappers
 				var processType = CurrentProject.ProjectDetails.ProjectProcessType;
 				var states = EnumsMapper.ProcessTypeToStates(processType);
 
-				states.Where(v => EnumsMapper.WorkItemStateToCategory(v, processType) != WorkItemCategory.Resolved)
+				states.Where(v => EnumsMapper.WorkItemStateToCategory(v, processType) != WorkItemCategory.Completed)
 					.ToList()
 					.ForEach(state =>
 					{

@@ -51,10 +51,9 @@ namespace LantaTix.Core.Mappers
             {
                 operations.Add(GetOperation("System.Description", workItemApiModel.Description));
             }
-            // Tags are one delimited string, and an empty or null string is skipped. A tag list
-            // emptied in the editor is mapped to an empty string, so it produces no operation and
-            // the server keeps its tags.
-            if (workItemApiModel.Tags?.Length > 0)
+            // Tags are one delimited string. On a create an empty string is skipped; on an update
+            // it is sent, so a tag list emptied in the editor clears the server's tags.
+            if (workItemApiModel.Tags?.Length > 0 || isUpdate)
             {
                 operations.Add(GetOperation("System.Tags", workItemApiModel.Tags));
             }

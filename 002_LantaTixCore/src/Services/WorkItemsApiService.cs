@@ -129,7 +129,7 @@ namespace LantaTix.Core.Services
         public async Task<IResponseData<WorkItemApiModel>> UpdateWorkItem(WorkItemFieldsApiModel newWorkItem,
             int workItemId, string organizationName, string projectName, IEnumerable<OperationApiModel> linksOperations = null)
         {
-            var workItem = WorkItemsMapper.ToOperationApiModel(newWorkItem, false);
+            var workItem = WorkItemsMapper.ToOperationApiModel(newWorkItem, true);
 
             // A null or empty link list skips this step, leaving the patch with only the field
             // operations.

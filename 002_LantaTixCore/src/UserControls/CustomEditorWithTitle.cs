@@ -8,13 +8,24 @@ using Xamarin.Forms;
 
 namespace LantaTix.Core.UserControls
 {
-    public class CustomEditorWithTitle : CustomViewWithTitle
+    public partial class CustomEditorWithTitle : CustomViewWithTitle
     {
         /// <summary>
-        /// Default mode is OneWayToSource, so an unqualified binding only writes edits back to the
-        /// source. It has no CLR wrapper; XAML reaches it through this field.
+        /// Two-way by default, so the editor shows the bound text and edits reach the source
+        /// without an explicit binding Mode.
         /// </summary>
-        public static readonly BindableProperty TextValueProperty = BindableProperty.Create("TextValue", typeof(string), typeof(CustomEditorWithTitle), null, BindingMode.OneWayToSource);
+        public static readonly BindableProperty TextValueProperty = BindableProperty.Create("TextValue", typeof(string), typeof(CustomEditorWithTitle), null, BindingMode.TwoWay);
+
+        public string TextValue
+        {
+            get => (string)GetValue(TextValueProperty);
+            set => SetValue(TextValueProperty, value);
+        }
+
+        public CustomEditorWithTitle()
+        {
+            InitializeComponent();
+        }
 
         /// <summary>
         /// Separate from TextValue; setting Text does not feed TextValue.

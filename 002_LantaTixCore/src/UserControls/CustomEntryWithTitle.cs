@@ -8,14 +8,8 @@ using Xamarin.Forms;
 
 namespace LantaTix.Core.UserControls
 {
-    public class CustomEntryWithTitle : CustomViewWithTitle
+    public partial class CustomEntryWithTitle : CustomViewWithTitle
     {
-        /// <summary>
-        /// Default mode is OneWayToSource, so an unqualified binding only writes input back to the
-        /// source. It has no CLR wrapper; XAML reaches it through this field.
-        /// </summary>
-        public static readonly BindableProperty TextValueProperty = BindableProperty.Create("TextValue", typeof(string), typeof(CustomEntryWithTitle), null, BindingMode.OneWayToSource);
-
         /// <summary>
         /// Separate from TextValue; setting Text does not feed TextValue.
         /// </summary>

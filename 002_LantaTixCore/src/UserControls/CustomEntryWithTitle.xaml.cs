@@ -10,7 +10,7 @@ namespace LantaTix.Core.UserControls
         /// explicit binding Mode.
         /// </summary>
         public static readonly Xamarin.Forms.BindableProperty TextValueProperty =
-           Xamarin.Forms.BindableProperty.Create("TextValue", typeof(string), typeof(CustomValidatableEntryWithTitle), string.Empty, Xamarin.Forms.BindingMode.TwoWay);
+           Xamarin.Forms.BindableProperty.Create("TextValue", typeof(string), typeof(CustomEntryWithTitle), string.Empty, Xamarin.Forms.BindingMode.TwoWay);
 
         public string TextValue
         {

@@ -24,17 +24,16 @@ namespace LantaTix.Core.UserControls
         #region Bindable Properties
 
         /// <summary>
-        /// The new modifier hides the inherited member of the same name. Bindings to ItemsSource on
-        /// this type use this property.
+        /// The list the inner picker shows. Bindings to ItemsSource on this type use this property.
         /// </summary>
-        public new static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(
             propertyName: nameof(ItemsSource),
             returnType: typeof(IList),
             declaringType: typeof(CustomPickerWithTitle),
             defaultValue: null,
             defaultBindingMode: BindingMode.TwoWay);
 
-        public new IList ItemsSource
+        public IList ItemsSource
         {
             get => (IList)GetValue(ItemsSourceProperty);
             set => SetValue(ItemsSourceProperty, value);
@@ -47,7 +46,7 @@ namespace LantaTix.Core.UserControls
             defaultValue: null,
             defaultBindingMode: BindingMode.TwoWay);
 
-        public new object SelectedItem
+        public object SelectedItem
         {
             get => GetValue(SelectedItemProperty);
             set => SetValue(SelectedItemProperty, value);

@@ -25,8 +25,8 @@ namespace LantaTix.Core.UserControls
             false,
             BindingMode.OneWay);
         /// <summary>
-        /// The same tap runs this command with no CommandParameter. When it is null, the tap only
-        /// flips IsToggled.
+        /// The same tap runs this command with no CommandParameter, after IsToggled has flipped.
+        /// When it is null, the tap only flips IsToggled.
         /// </summary>
         public static readonly BindableProperty ToggledCommandProperty = BindableProperty.Create(
             "ToggledCommand",
@@ -58,12 +58,13 @@ namespace LantaTix.Core.UserControls
         }
 
         /// <summary>
-        /// Runs on each tap of the switch. The XAML DataTriggers on IsToggled then move the knob
-        /// right and recolour it and the border.
+        /// Runs on each tap of the switch or its texts. The XAML DataTriggers on IsToggled then move
+        /// the knob right and recolour it and the border.
         /// </summary>
         void SwitchTapped(object sender, System.EventArgs e)
         {
             IsToggled = !IsToggled;
+            ToggledCommand?.Execute(null);
         }
     }
 }

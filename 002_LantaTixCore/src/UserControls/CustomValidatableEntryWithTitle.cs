@@ -1,4 +1,3 @@
-using LantaTix.Base.Utils.Utilities.Validators;
 using LantaTix.Core.Extensions;
 using LantaTix.Core.UserControls.Common;
 using LantaTix.Core.ViewModels;
@@ -9,20 +8,8 @@ namespace LantaTix.Core.UserControls
     /// <summary>
     /// Titled entry that carries a value for validation alongside its text.
     /// </summary>
-    public class CustomValidatableEntryWithTitle : CustomViewWithTitle
+    public partial class CustomValidatableEntryWithTitle : CustomViewWithTitle
     {
-        /// <summary>
-        /// Typed as object so numeric fields can bind directly. The default OneWay mode only pushes
-        /// the source value into the control, never back.
-        /// </summary>
-        public static readonly BindableProperty ValidationValueProperty = BindableProperty.Create(nameof(ValidationValue), typeof(object), typeof(CustomValidatableEntryWithTitle));
-
-        public object ValidationValue
-        {
-            get => GetValue(ValidationValueProperty);
-            set => SetValue(ValidationValueProperty, value);
-        }
-
         /// <summary>
         /// Independent of ValidationValue; neither property updates the other.
         /// </summary>

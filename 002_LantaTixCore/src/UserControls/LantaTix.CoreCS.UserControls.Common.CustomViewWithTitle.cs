@@ -2,13 +2,11 @@ using System.IO;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.CommunityToolkit.Effects;
 
 
 using LantaTix.Base.Validations;
 using Markdig;
 using LantaTix.Core.Resources;
-using LantaTix.Core.Helper;
 using LantaTix.Core.UserControls.Common;
 
 
@@ -35,13 +33,13 @@ namespace LantaTix.Core.UserControls
 		}
 
 		/// <summary>
-		/// The default ValidatableObject is created once and shared by every instance that never
-		/// sets this property, so those instances edit the same Value.
+		/// Null until bound: the work item's numeric fields and title are ValidatableObjects, and
+		/// the entry edits their Value.
 		/// </summary>
 		public static readonly BindableProperty ValidationValueProperty = BindableProperty.Create("ValidationValue",
 			  typeof(ValidatableObject<string>),
 			  typeof(CustomValidatableEntryWithTitle),
-			  new ValidatableObject<string>(null), BindingMode.TwoWay);
+			  null, BindingMode.TwoWay);
 
     }
 

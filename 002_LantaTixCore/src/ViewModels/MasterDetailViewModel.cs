@@ -178,6 +178,12 @@ namespace LantaTix.Core.ViewModels
                 },
                 new MenuItemModel
                 {
+                    Title = BaseStringResources.Wiki,
+                    PageName = "WikiView",
+                    Icon = "ic_wiki"
+                },
+                new MenuItemModel
+                {
                     Title = BaseStringResources.Settings,
                     PageName = "SettingsView",
                     Icon = "ic_settings"

@@ -29,9 +29,9 @@ namespace LantaTix.Core.ViewModels
             // stays on this page.
             if (await _authManager.LogOut())
             {
-                // Resetting to Welcome clears the back stack, so Back cannot return to the
-                // signed-in pages.
-                await NavigationService.ResetNavigation<WelcomeViewModel>();
+                // Resetting to Welcome inside a navigation page, as App starts, clears the back
+                // stack, so Back cannot return to the signed-in pages.
+                await NavigationService.StartFromCurrentPage<NavigationPageViewModel, WelcomeViewModel>();
             }
         }));
 

@@ -1,4 +1,3 @@
-using LantaTix.Base.Utils;
 using LantaTix.Core.Effects;
 using LantaTix.Core.Extensions;
 using LantaTix.Core.Resources;

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using LantaTix.Base.Models.Entities.DTOs;
 using Prism;
 using Prism.Ioc;
 using Xamarin.Forms;

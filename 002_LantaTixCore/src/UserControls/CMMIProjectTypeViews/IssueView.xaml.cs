@@ -1,8 +1,6 @@
-using LantaTix.Core.Enums;
 using LantaTix.Core.Helpers;
 using LantaTix.Core.UserControls.Common;
 
-using PropertyChanged;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

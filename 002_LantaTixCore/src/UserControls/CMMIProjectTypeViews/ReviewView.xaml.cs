@@ -1,5 +1,3 @@
-using LantaTixAPI.Entities.CustomEntity;
-using LantaTix.Core.Enums;
 using LantaTix.Core.Extensions;
 using LantaTix.Core.UserControls.Common;
 using Xamarin.Forms;

@@ -3,9 +3,10 @@ using Xamarin.Forms;
 namespace LantaTix.Core.UserControls.Common
 {
     /// <summary>
-    /// Grid base for titled form controls. Title defaults to null.
+    /// Base for titled form controls; the subclass XAML sets its single child as Content. Title
+    /// defaults to null.
     /// </summary>
-    public class CustomViewWithTitle : Grid
+    public partial class CustomViewWithTitle : ContentView
     {
         public static readonly BindableProperty TitleProperty =
             BindableProperty.Create(nameof(Title), typeof(string), typeof(CustomViewWithTitle), default(string));

@@ -1,4 +1,3 @@
-using LantaTix.Base.Utils.Utilities.Validators;
 using LantaTix.Core.Extensions;
 using Prism.Navigation;
 using Xamarin.Forms.Xaml;

@@ -60,11 +60,11 @@ namespace LantaTix.Core.ViewModels.Popups
         {
             SortOptions = new ObservableRangeCollection<SortByOptions>
             {
-                 SortByOptions.ChangedDate,
-                 SortByOptions.CreatedDate,
-                 SortByOptions.Priority,
-                 SortByOptions.Completed,
-                 SortByOptions.WillCompleted
+                 SortByOptions.Id,
+                 SortByOptions.Title,
+                 SortByOptions.Type,
+                 SortByOptions.Status,
+                 SortByOptions.AssignedTo
             };
 
             SortByIdOptions = new ObservableRangeCollection<SortById>

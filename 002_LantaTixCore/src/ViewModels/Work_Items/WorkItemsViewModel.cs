@@ -25,7 +25,7 @@ namespace LantaTix.Core.ViewModels.Work_Items
 
         private readonly IWorkItemsDataManager _workItemsDataManager;
 
-        private WorkItemFilterOptionsModel _filterModel = new WorkItemFilterOptionsModel { SortByOption = SortByOptions.ChangedDate };
+        private WorkItemFilterOptionsModel _filterModel = new WorkItemFilterOptionsModel { SortByOption = SortByOptions.Id };
         private ObservableRangeCollection<WorkItemUiModel> _filteredWorkItems = new ObservableRangeCollection<WorkItemUiModel>();
         private string _term;
         private bool _isRefreshing;
@@ -106,18 +106,13 @@ namespace LantaTix.Core.ViewModels.Work_Items
             {
                 base.OnNavigatedTo(parameters);
 
-                // The filter popup returns the edited model; the list restarts with it. Otherwise
-                // the list loads only when empty; while the project details load, ReloadDataEvent
-                // does it afterwards.
+                // The filter popup returns the edited model; the list restarts with it. The list
+                // also restarts on every return, so items saved on the work item page show as
+                // saved; while the project details load, ReloadDataEvent does it afterwards.
                 if (parameters.TryGetValue("WorkItemFilterOptionsModel", out WorkItemFilterOptionsModel filterModel) && filterModel != null)
-                {
                     _filterModel = filterModel;
-                    await LoadWorkItems(true);
-                }
-                else if (FilteredWorkItems.Count == 0)
-                {
-                    await LoadWorkItems(true);
-                }
+
+                await LoadWorkItems(true);
 
                 ReloadDataEvent += RefreshPageData;
             }
