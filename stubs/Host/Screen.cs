@@ -101,7 +101,8 @@ namespace Host
                 return screen;
             }
 
-            screen._lines.Add($"== {page.Title} ==");
+            // A page that draws its own title bar has no Title; its type names it then.
+            screen._lines.Add($"== {(string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title)} ==");
             foreach (var item in page.ToolbarItems)
             {
                 screen.Add($"[{item.Text}]", item.Text);
@@ -184,7 +185,7 @@ namespace Host
                     Add(button.IsEnabled ? $"[{button.Text}]" : $"[{button.Text}] (disabled)", button.Text);
                     AddTap(button, _ => button.SendClicked(), button.Text);
                     break;
-                case Image image when tap != null || GestureTap(image.Parent) != null:
+                case Image image when tap != null || GestureTap(image.Parent) != null || GestureTap(image.Parent?.Parent) != null:
                     // A tappable icon (or picture, such as an avatar) is named by its image file or the
                     // last part of its address, so a tap can name it.
                     var icon = (image.Source as FileImageSource)?.File ?? (image.Source as UriImageSource)?.Uri.Segments.Last();

@@ -28,6 +28,14 @@ namespace Prism.Navigation
 
         private readonly UnityContainerExtension _container;
 
+        /// <summary>
+        /// Above zero while this service pops pages itself, so the pop events answer only the
+        /// platform's back button.
+        /// </summary>
+        private static int _popping;
+
+        private static Application _hookedApplication;
+
         public PageNavigationService(UnityContainerExtension container)
         {
             _container = container;
@@ -51,6 +59,7 @@ namespace Prism.Navigation
         {
             try
             {
+                _popping++;
                 parameters = parameters ?? new NavigationParameters();
                 var navigation = Application.Current.MainPage.Navigation;
                 var navigationPage = NavigationPageOf(Leaf(Page ?? Top()));
@@ -71,6 +80,10 @@ namespace Prism.Navigation
             {
                 return Fail("Going back", ex);
             }
+            finally
+            {
+                _popping--;
+            }
         }
 
         /// <summary>
@@ -89,6 +102,7 @@ namespace Prism.Navigation
         {
             try
             {
+                _popping++;
                 var scheme = Regex.Match(uri, "^[A-Za-z][A-Za-z0-9+.-]*:");
                 var absolute = scheme.Success || uri.StartsWith("/");
                 var segments = uri.Substring(scheme.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
@@ -201,6 +215,10 @@ namespace Prism.Navigation
             {
                 return Fail($"Navigation to '{uri}'", ex);
             }
+            finally
+            {
+                _popping--;
+            }
         }
 
         /// <summary>
@@ -215,7 +233,27 @@ namespace Prism.Navigation
             var page = (Page)_container.Resolve(typeof(object), name);
             if (ViewModelLocator.GetAutowireViewModel(page) == null)
                 ViewModelLocator.Autowire(page);
+            if (page is NavigationPage navigationPage)
+                navigationPage.Popped += (sender, e) => OnSystemBack(e.Page);
+            if (_hookedApplication != Application.Current)
+            {
+                _hookedApplication = Application.Current;
+                _hookedApplication.ModalPopped += (sender, e) => OnSystemBack(e.Modal);
+            }
             return page;
+        }
+
+        /// <summary>
+        /// A page the platform's back button popped: its view models are told as on GoBackAsync.
+        /// </summary>
+        private static void OnSystemBack(Page removed)
+        {
+            if (_popping > 0)
+                return;
+            var parameters = new NavigationParameters();
+            Invoke<INavigationAware>(Chain(removed), a => a.OnNavigatedFrom(parameters));
+            Invoke<IDestructible>(Subtree(removed), d => d.Destroy());
+            Invoke<INavigationAware>(new[] { Leaf(Top()) }, a => a.OnNavigatedTo(parameters));
         }
 
         private static INavigationResult Fail(string what, Exception ex)

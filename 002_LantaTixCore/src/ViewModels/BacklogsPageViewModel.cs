@@ -629,7 +629,8 @@ namespace LantaTix.Core.ViewModels
                 return false;
             }
 
-            return workItem.IterationPath == FilterModel.Iteration;
+            // The filter holds the iteration's name, the last part of the item's iteration path.
+            return workItem.IterationPath?.Split('\\').Last() == FilterModel.Iteration;
         }
 
         private bool TypeSearchPredicate(WorkItemUiModel workItem)

@@ -162,6 +162,9 @@ namespace LantaTix.Core.ViewModels
                     : (await _taskboardDataManager.GetAllItems(organizationName, project.Name, teamId, CurrentIteration.Id)).Data;
 
                 Items = new ObservableRangeCollection<TaskboardItemUiModel>(items ?? Enumerable.Empty<TaskboardItemUiModel>());
+                // The manager fills AllWorkItems only; the column lists show FilteredWorkItems.
+                foreach (var column in Items.SelectMany(item => item.Columns))
+                    column.FilteredWorkItems = new ObservableCollection<WorkItemUiModel>(column.AllWorkItems);
                 WorkItems = new ObservableCollection<WorkItemUiModel>(Items.SelectMany(item => item.Columns)
                     .SelectMany(column => column.AllWorkItems));
                 // Every row has the same columns.
