@@ -122,6 +122,7 @@ public static class DevOpsServerHost
                 var token = new JsonObject { ["access_token"] = Store.Token(), ["token_type"] = "bearer", ["expires_in"] = 3600, ["refresh_token"] = Store.Token(), ["scope"] = "vso.work_write" };
                 s.Access[(string)token["access_token"]] = DateTime.UtcNow.AddSeconds(3600);
                 s.Refresh.Add((string)token["refresh_token"]);
+                s.SaveTokens();
                 return Results.Json(token);
             case "POST /api/feedback/createfeedback":
                 var b = c.Body as JsonObject ?? throw new HttpError(400, "The feedback must be a JSON object.");

@@ -1,5 +1,5 @@
-// Stand-in for the work-tracking server: the in-memory state, seeded from seed.json at each start,
-// and the rules every answer is computed by (work item patches, WIQL, search, board and taskboard columns).
+// Stand-in for the work-tracking server: the in-memory state, seeded from seed.json at each start
+// (the tokens it issued are kept in tokens.json beside it), and the rules every answer is computed by (work item patches, WIQL, search, board and taskboard columns).
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
@@ -42,9 +42,17 @@ class Store
     public JsonArray Feedback = new();
     public HashSet<string> Codes = new(), Refresh = new();
     public Dictionary<string, DateTime> Access = new();
+    readonly string _tokenFile;
 
     public Store(string file)
     {
+        // The sessions granted by an earlier run stay valid, as with a real server.
+        _tokenFile = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(file)), "tokens.json");
+        if (File.Exists(_tokenFile) && JsonNode.Parse(File.ReadAllText(_tokenFile)) is JsonObject kept)
+        {
+            Access = kept["access"].AsObject().ToDictionary(kv => kv.Key, kv => (DateTime)kv.Value);
+            Refresh = kept["refresh"].AsArray().Select(t => (string)t).ToHashSet();
+        }
         var seed = JsonNode.Parse(File.ReadAllText(file), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject();
         Org = seed["organization"].AsObject();
         Orgs.Add(Org);
@@ -109,6 +117,13 @@ class Store
                 Link(Items[(int)s["id"]], "System.LinkTypes.Hierarchy-Reverse", (int)s["parent"], null);
         }
     }
+
+    /// <summary>Writes the access tokens that have not expired, with their expiry, and the refresh tokens not used up.</summary>
+    public void SaveTokens() => File.WriteAllText(_tokenFile, new JsonObject
+    {
+        ["access"] = new JsonObject(Access.Where(kv => kv.Value > DateTime.UtcNow).Select(kv => KeyValuePair.Create(kv.Key, (JsonNode)kv.Value))),
+        ["refresh"] = new JsonArray(Refresh.Select(t => (JsonNode)t).ToArray())
+    }.ToJsonString());
 
     #region Lookups
 
