@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Prism.Ioc;
 using Prism.Mvvm;
+using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 
 namespace Prism.Navigation
@@ -16,7 +17,8 @@ namespace Prism.Navigation
     /// Navigation seen from one page (the page whose view model holds the service); without a page
     /// it works from the page on screen.
     /// Relative paths go on top of that page: the Detail of a MasterDetailPage, a push onto a
-    /// NavigationPage (the one the page is in), else a modal push. "app:///..." and "/..." replace
+    /// NavigationPage (the one the page is in), else a modal push; a page that is not a popup first
+    /// closes the open popups. "app:///..." and "/..." replace
     /// Application.MainPage. Each further segment goes into the page before it.
     /// </summary>
     public class PageNavigationService : INavigationService
@@ -150,6 +152,15 @@ namespace Prism.Navigation
                     else
                     {
                         heads.Add(page);
+                        // A page that is not a popup closes the open popups first, as on a phone, and
+                        // goes on the page under them.
+                        var navigation = app.MainPage.Navigation;
+                        for (Page top; !(page is PopupPage) && (top = Leaf(Top())) is PopupPage;)
+                            removed.Add(navigation.ModalStack.LastOrDefault() == top
+                                ? await navigation.PopModalAsync(false)
+                                : await NavigationPageOf(top).PopAsync(false));
+                        if (removed.Contains(anchor))
+                            anchor = Leaf(Top());
                         var navigationPage = anchor as NavigationPage ?? NavigationPageOf(anchor);
                         if (useModalNavigation != true && anchor is MasterDetailPage masterDetail)
                         {

@@ -13,7 +13,6 @@ using LantaTix.Core.ViewModels;
 using LantaTix.Core.ViewModels.Popups;
 using LantaTix.Core.ViewModels.Work_Items;
 using LantaTix.Core.Views;
-using LantaTix.Core.Views.Popups;
 using Xunit;
 
 namespace LantaTix.Tests
@@ -101,7 +100,9 @@ namespace LantaTix.Tests
             Phone.Execute("type Title " + title);
             _app.Execute(page.CreateWorkItemCommand);
 
-            Assert.IsType<SelectWorkItemTypePopupView>(_app.Page);
+            // The type popup closed when the page opened: Save leads back to the list, the new item on top.
+            Assert.IsType<WorkItemsView>(_app.Page);
+            Assert.Equal(page.WorkItem.Id, _app.ViewModel<WorkItemsViewModel>().FilteredWorkItems[0].Id);
             var saved = ServerItem(page.WorkItem.Id);
             Assert.Equal(title, saved.Fields.Title);
             Assert.Equal("Task", saved.Fields.WorkItemType);
@@ -237,14 +238,13 @@ namespace LantaTix.Tests
         }
 
         /// <summary>
-        /// Creates a task with the title and closes the type popup: back on the list. Returns its id.
+        /// Creates a task with the title: back on the list. Returns its id.
         /// </summary>
         private int CreateItem(string title)
         {
             var page = NewItemPage();
             _app.Act(() => page.WorkItem.Title.Value = title);
             _app.Execute(page.CreateWorkItemCommand);
-            _app.Execute(_app.ViewModel<SelectWorkItemTypePopupViewModel>().CancelCommand);
             return page.WorkItem.Id;
         }
 
