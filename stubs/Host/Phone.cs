@@ -1,10 +1,14 @@
 // Stand-in for the phone platform: the phone's entry points, for the console program and for tests.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using Acr.UserDialogs;
+using LantaTix.Base.Models.UiModels;
+using LantaTix.Core.Controls;
+using LantaTix.Core.Extensions;
 using Xamarin.Forms;
 
 namespace Host
@@ -89,7 +93,7 @@ namespace Host
             return string.Join(Environment.NewLine, lines) + Environment.NewLine;
         }, false);
 
-        /// <summary>Runs one command line (tap, type, pick, back, menu, scroll, screen), settles and returns what to print.</summary>
+        /// <summary>Runs one command line (tap, type, pick, drag, back, menu, scroll, screen), settles and returns what to print.</summary>
         public static string Execute(string line)
         {
             line = line.Trim();
@@ -190,6 +194,8 @@ namespace Host
                     if (field == null)
                         return $"error: no field to {command} in: {rest}";
                     return command == "type" ? Type((InputView)field.Element, value) : Pick(field.Element, value);
+                case "drag":
+                    return Drag(screen, rest);
                 case "back":
                     return Back();
                 case "menu":
@@ -204,7 +210,7 @@ namespace Host
                         list.SendRemainingItemsThresholdReached();
                     return null;
                 default:
-                    return $"error: unknown command: {command} (tap, type, pick, back, menu, scroll, screen, quit)";
+                    return $"error: unknown command: {command} (tap, type, pick, drag, back, menu, scroll, screen, quit)";
             }
         }
 
@@ -268,6 +274,26 @@ namespace Host
                 default:
                     return "error: that field is not a picker";
             }
+        }
+
+        /// <summary>
+        /// The finger's drag of a card, "ITEM to COLUMN": the card's list ends it as a phone's renderer does, with
+        /// RaiseItemDropped from the card's column list to the list of the column so named in the card's own carousel.
+        /// </summary>
+        private static string Drag(Screen screen, string text)
+        {
+            var to = text.LastIndexOf(" to ", StringComparison.Ordinal);
+            var card = to < 0 ? null : Screen.Best(screen.Taps.Where(t => t.Element?.Parent is DraggableListView), text.Substring(0, to).Trim().Trim('"'));
+            if (card == null)
+                return $"error: no card to drag in: {text}";
+            var list = (DraggableListView)card.Element.Parent;
+            var name = text.Substring(to + 4).Trim().Trim('"');
+            var column = list.GetFirstParentOfType<CarouselView>()?.ItemsSource.Cast<BoardColumnModel>()
+                .FirstOrDefault(c => c.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+            if (column == null)
+                return $"error: no column \"{name}\" on the card's board";
+            list.RaiseItemDropped(card.Element.BindingContext, (IList)list.ItemsSource, column.FilteredWorkItems);
+            return null;
         }
 
         /// <summary>

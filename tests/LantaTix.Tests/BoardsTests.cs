@@ -60,9 +60,7 @@ namespace LantaTix.Tests
             Assert.Same(board, _app.ViewModel<BoardsViewModel>());
             var id = board.Items[0].AllWorkItems.Single(w => w.Title.Value == title).Id;
 
-            Phone.Execute($"pick \"Move item\" {title}");
-            Phone.Execute("pick \"Move to\" Done");
-            Phone.Execute("tap Move");
+            Phone.Execute($"drag {title} to Done");
 
             Assert.Equal("Done", State(id));
             Assert.Contains(board.Items[2].FilteredWorkItems, w => w.Id == id);
@@ -171,21 +169,18 @@ namespace LantaTix.Tests
             var taskboard = Open<TaskboardPageViewModel>("TaskboardPage");
 
             Assert.Equal("Sprint 3", taskboard.CurrentIteration.Name);
-            Assert.Equal(new[] { "To Do", "In Progress", "Done" }, taskboard.ColumnNames);
             var row = taskboard.Items.Single(i => i.ParentWorkItem.Id == 28);
+            Assert.Equal(new[] { "To Do", "In Progress", "Done" }, row.Columns.Select(c => c.Name));
             Assert.Equal(new[] { 33 }, row.Columns[0].FilteredWorkItems.Select(w => w.Id));
             Assert.Contains("33 | Write cache tests | Sam Rivera | To Do", Phone.Render());
 
-            Phone.Execute("pick \"Move item\" Write cache tests");
-            Phone.Execute("pick \"Move to\" In Progress");
-            Phone.Execute("tap Move");
+            Phone.Execute("drag Write cache tests to In Progress");
             Assert.Equal("In Progress", State(33));
             row = taskboard.Items.Single(i => i.ParentWorkItem.Id == 28);
             Assert.Equal(new[] { 32, 33 }, row.Columns[1].FilteredWorkItems.Select(w => w.Id).OrderBy(i => i));
+            Assert.Contains("33 | Write cache tests | Sam Rivera | In Progress", Phone.Render());
 
-            Phone.Execute("pick \"Move item\" Write cache tests");
-            Phone.Execute("pick \"Move to\" To Do");
-            Phone.Execute("tap Move");
+            Phone.Execute("drag Write cache tests to To Do");
             Assert.Equal("To Do", State(33));
 
             Phone.Execute("tap Local database schema");

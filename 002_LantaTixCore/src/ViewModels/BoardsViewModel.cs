@@ -76,27 +76,6 @@ namespace LantaTix.Core.ViewModels
             set => SetProperty(ref _items, value);
         }
 
-        private ObservableCollection<WorkItemUiModel> _workItems;
-        public ObservableCollection<WorkItemUiModel> WorkItems
-        {
-            get => _workItems;
-            set => SetProperty(ref _workItems, value);
-        }
-
-        private WorkItemUiModel _workItemToMove;
-        public WorkItemUiModel WorkItemToMove
-        {
-            get => _workItemToMove;
-            set => SetProperty(ref _workItemToMove, value);
-        }
-
-        private BoardColumnModel _targetColumn;
-        public BoardColumnModel TargetColumn
-        {
-            get => _targetColumn;
-            set => SetProperty(ref _targetColumn, value);
-        }
-
         #region -- Commands --
 
         private ICommand _filterCommand;
@@ -116,9 +95,6 @@ namespace LantaTix.Core.ViewModels
 
         private ICommand _searchWorkItemsCommand;
         public ICommand SearchWorkItemsCommand => _searchWorkItemsCommand ?? (_searchWorkItemsCommand = new SerialCommand(ExecuteSearchWorkItemsCommand));
-
-        private ICommand _moveWorkItemCommand;
-        public ICommand MoveWorkItemCommand => _moveWorkItemCommand ?? (_moveWorkItemCommand = new SerialCommand(ExecuteMoveWorkItemCommand));
 
         #endregion -- Commands Executions --
 
@@ -226,16 +202,6 @@ namespace LantaTix.Core.ViewModels
             // the column it was dragged to until the next refresh.
             if (result.Success)
                 await RefreshBoard();
-        }
-
-        async Task ExecuteMoveWorkItemCommand()
-        {
-            // The picked card moves as a dropped one does: the column name, then the state.
-            if (WorkItemToMove == null || TargetColumn == null || WorkItemToMove.BoardColumn == TargetColumn.Name)
-                return;
-
-            WorkItemToMove.BoardColumn = TargetColumn.Name;
-            await ExecuteChangeWorkItemColumnCommand(WorkItemToMove);
         }
 
         void ExecuteSearchWorkItemsCommand()
@@ -365,7 +331,6 @@ namespace LantaTix.Core.ViewModels
 
                 IsAnimationEnabled = false;
                 Items = new ObservableRangeCollection<BoardColumnModel>(response ?? new List<BoardColumnModel>());
-                WorkItems = new ObservableCollection<WorkItemUiModel>(Items.SelectMany(column => column.AllWorkItems));
                 CurrentPosition = tempPos;
                 IsAnimationEnabled = true;
 

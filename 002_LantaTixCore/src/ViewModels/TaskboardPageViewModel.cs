@@ -18,7 +18,7 @@ namespace LantaTix.Core.ViewModels
 {
     /// <summary>
     /// Taskboard of the current sprint: one row per parent work item, its children in the taskboard
-    /// columns. An item moves to another column by a drop or by the move pickers.
+    /// columns. An item moves to another column by a drop.
     /// </summary>
     public class TaskboardPageViewModel : BaseMasterDetailViewModel
     {
@@ -27,10 +27,6 @@ namespace LantaTix.Core.ViewModels
 
         private IterationUiModel _currentIteration;
         private ObservableRangeCollection<TaskboardItemUiModel> _items;
-        private ObservableCollection<WorkItemUiModel> _workItems;
-        private ObservableCollection<string> _columnNames;
-        private WorkItemUiModel _workItemToMove;
-        private string _targetColumn;
         private string _emptyListMessage;
 
         #region Properties
@@ -47,33 +43,6 @@ namespace LantaTix.Core.ViewModels
             set => SetProperty(ref _items, value);
         }
 
-        /// <summary>
-        /// Every item on the board, for the move picker.
-        /// </summary>
-        public ObservableCollection<WorkItemUiModel> WorkItems
-        {
-            get => _workItems;
-            set => SetProperty(ref _workItems, value);
-        }
-
-        public ObservableCollection<string> ColumnNames
-        {
-            get => _columnNames;
-            set => SetProperty(ref _columnNames, value);
-        }
-
-        public WorkItemUiModel WorkItemToMove
-        {
-            get => _workItemToMove;
-            set => SetProperty(ref _workItemToMove, value);
-        }
-
-        public string TargetColumn
-        {
-            get => _targetColumn;
-            set => SetProperty(ref _targetColumn, value);
-        }
-
         public string EmptyListMessage
         {
             get => _emptyListMessage;
@@ -81,7 +50,6 @@ namespace LantaTix.Core.ViewModels
         }
 
         public ICommand ChangeWorkItemColumnCommand { get; }
-        public ICommand MoveWorkItemCommand { get; }
         public ICommand SelectWorkItemCommand { get; }
 
         #endregion
@@ -95,7 +63,6 @@ namespace LantaTix.Core.ViewModels
 
             // A dropped item already carries its new column name (set by the carousel).
             ChangeWorkItemColumnCommand = new SerialCommand<WorkItemUiModel>(item => MoveWorkItem(item, item.BoardColumn));
-            MoveWorkItemCommand = new SerialCommand(() => MoveWorkItem(WorkItemToMove, TargetColumn));
             SelectWorkItemCommand = new SerialCommand<WorkItemUiModel>(SelectWorkItem);
 
             EmptyListMessage = BaseStringResources.NoWorkScheduledMessage;
@@ -165,11 +132,6 @@ namespace LantaTix.Core.ViewModels
                 // The manager fills AllWorkItems only; the column lists show FilteredWorkItems.
                 foreach (var column in Items.SelectMany(item => item.Columns))
                     column.FilteredWorkItems = new ObservableCollection<WorkItemUiModel>(column.AllWorkItems);
-                WorkItems = new ObservableCollection<WorkItemUiModel>(Items.SelectMany(item => item.Columns)
-                    .SelectMany(column => column.AllWorkItems));
-                // Every row has the same columns.
-                ColumnNames = new ObservableCollection<string>(Items.FirstOrDefault()?.Columns.Select(column => column.Name)
-                    ?? Enumerable.Empty<string>());
 
                 IsLoading = false;
             }
@@ -198,8 +160,6 @@ namespace LantaTix.Core.ViewModels
             if (!result.Success && result.Code != ResponseCode.Failed)
                 UserDialogs.Alert(result.Message ?? BaseStringResources.RequestError);
 
-            WorkItemToMove = null;
-            TargetColumn = null;
             await ReloadTaskboard();
         }
 
