@@ -77,7 +77,7 @@ class Store
                 WikiId = (string)pj["wiki"]["id"]
             };
             // A project of another organization names it; the others belong to the first.
-            var org = pj["organization"]?.AsObject() ?? Org;
+            var org = Orgs.FirstOrDefault(o => (string)o["name"] == (string)pj["organization"]?["name"]) ?? pj["organization"]?.AsObject() ?? Org;
             if (!Orgs.Contains(org)) Orgs.Add(org);
             p.OrgName = (string)org["name"];
             foreach (var i in pj["iterations"].AsArray())
@@ -106,7 +106,7 @@ class Store
                 if (s["assignedTo"] is JsonNode a) f["System.AssignedTo"] = Norm("System.AssignedTo", a);
                 if (s["tags"] is JsonNode tg) f["System.Tags"] = tg.DeepClone();
                 if (s["description"] is JsonNode d) f["System.Description"] = d.DeepClone();
-                foreach (var kv in s["fields"]?.AsObject() ?? new JsonObject()) f[kv.Key] = kv.Value.DeepClone();
+                foreach (var kv in s["fields"]?.AsObject() ?? new JsonObject()) f[kv.Key] = Norm(kv.Key, kv.Value);
                 var item = new Item { Id = (int)s["id"], Rev = 1, F = f };
                 f["System.Id"] = item.Id;
                 f["System.Rev"] = 1;

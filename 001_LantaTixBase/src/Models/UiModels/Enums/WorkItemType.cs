@@ -2,7 +2,7 @@ namespace LantaTix.Base.Models.UiModels.Enums
 {
     /// <summary>
     /// Work item types. Unspecified (the default) and None are one value, as are All, Ungrouped
-    /// and AdditionalFilter (no type filter), Story and UserStory, and TestCase and Test.
+    /// and AdditionalFilter (no type filter), and Story and UserStory.
     /// </summary>
     public enum WorkItemType
     {
@@ -21,12 +21,12 @@ namespace LantaTix.Base.Models.UiModels.Enums
         UserStory = Story,
         Task,
         TestCase,
-        Test = TestCase,
         ChangeRequest,
         Impediment,
         ProductBacklogItem,
         Requirement,
         Review,
-        Risk
+        Risk,
+        Test
     }
 }

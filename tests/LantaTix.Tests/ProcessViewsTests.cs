@@ -1,0 +1,63 @@
+using System.Linq;
+using Host;
+using LantaTix.Base.Models.UiModels.Enums;
+using LantaTix.Core.ViewModels;
+using LantaTix.Core.ViewModels.Popups;
+using LantaTix.Core.ViewModels.Work_Items;
+using Xunit;
+
+namespace LantaTix.Tests
+{
+    /// <summary>
+    /// The "More options" views of the Basic and CMMI processes, through the real App: the
+    /// northwind-labs projects Tailspin Toys (Basic) and Woodgrove Bank (CMMI).
+    /// </summary>
+    [Collection("App")]
+    public class ProcessViewsTests
+    {
+        private readonly ServerFixture _app;
+
+        public ProcessViewsTests(ServerFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public void NewBasicTaskAndCmmiReviewShowTheirOwnFields()
+        {
+            _app.SignInToOverview();
+            OpenFromMenu("SettingsView");
+            _app.Execute(_app.ViewModel<SettingsViewModel>().ChangeOrganizationCommand);
+            var organizations = _app.ViewModel<SelectOrganizationViewModel>();
+            _app.Execute(organizations.SelectOrganizationCommand, organizations.OrganizationsList.Single(o => o.OrganizationName == "northwind-labs"));
+
+            AssertMoreOptionsShow("Tailspin Toys", WorkItemType.Task, "Remaining work");
+            AssertMoreOptionsShow("Woodgrove Bank", WorkItemType.Review, "Called by");
+        }
+
+        /// <summary>
+        /// Picks the project in the side menu, then Work items, "+" and the type: the field shows once
+        /// More options is tapped.
+        /// </summary>
+        private void AssertMoreOptionsShow(string project, WorkItemType type, string field)
+        {
+            _app.OpenMenu();
+            var menu = _app.ViewModel<MasterDetailViewModel>();
+            _app.Act(() => menu.SelectedProject = menu.ProjectList.Single(p => p.Name == project));
+            OpenFromMenu("WorkItemsView");
+            _app.Execute(_app.ViewModel<WorkItemsViewModel>().NavigateToNewWorkItemCommand);
+            var types = _app.ViewModel<SelectWorkItemTypePopupViewModel>();
+            _app.Execute(types.GoToDetailCommand, types.WorkItemTypeList.Single(t => t.Type == type));
+            Assert.DoesNotContain(field, Phone.Render());
+            Assert.DoesNotContain("error", Phone.Execute("tap More options"));
+            Assert.Contains(field, Phone.Render());
+        }
+
+        private void OpenFromMenu(string pageName)
+        {
+            _app.OpenMenu();
+            var menu = _app.ViewModel<MasterDetailViewModel>();
+            _app.Execute(menu.NavigateCommand, menu.MenuItems.Single(i => i.PageName == pageName));
+        }
+    }
+}
