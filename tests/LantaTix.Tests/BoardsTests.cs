@@ -192,9 +192,7 @@ namespace LantaTix.Tests
         private T Open<T>(string pageName)
         {
             _app.SignInToOverview();
-            _app.OpenMenu();
-            var menu = _app.ViewModel<MasterDetailViewModel>();
-            _app.Execute(menu.NavigateCommand, menu.MenuItems.Single(i => i.PageName == pageName));
+            _app.OpenFromMenu(pageName);
             return _app.ViewModel<T>();
         }
 

@@ -26,7 +26,7 @@ namespace LantaTix.Tests
         public void NewBasicTaskAndCmmiReviewShowTheirOwnFields()
         {
             _app.SignInToOverview();
-            OpenFromMenu("SettingsView");
+            _app.OpenFromMenu("SettingsView");
             _app.Execute(_app.ViewModel<SettingsViewModel>().ChangeOrganizationCommand);
             var organizations = _app.ViewModel<SelectOrganizationViewModel>();
             _app.Execute(organizations.SelectOrganizationCommand, organizations.OrganizationsList.Single(o => o.OrganizationName == "northwind-labs"));
@@ -41,23 +41,13 @@ namespace LantaTix.Tests
         /// </summary>
         private void AssertMoreOptionsShow(string project, WorkItemType type, string field)
         {
-            _app.OpenMenu();
-            var menu = _app.ViewModel<MasterDetailViewModel>();
-            _app.Act(() => menu.SelectedProject = menu.ProjectList.Single(p => p.Name == project));
-            OpenFromMenu("WorkItemsView");
+            _app.OpenFromMenu("WorkItemsView", project);
             _app.Execute(_app.ViewModel<WorkItemsViewModel>().NavigateToNewWorkItemCommand);
             var types = _app.ViewModel<SelectWorkItemTypePopupViewModel>();
             _app.Execute(types.GoToDetailCommand, types.WorkItemTypeList.Single(t => t.Type == type));
             Assert.DoesNotContain(field, Phone.Render());
             Assert.DoesNotContain("error", Phone.Execute("tap More options"));
             Assert.Contains(field, Phone.Render());
-        }
-
-        private void OpenFromMenu(string pageName)
-        {
-            _app.OpenMenu();
-            var menu = _app.ViewModel<MasterDetailViewModel>();
-            _app.Execute(menu.NavigateCommand, menu.MenuItems.Single(i => i.PageName == pageName));
         }
     }
 }

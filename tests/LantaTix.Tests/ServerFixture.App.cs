@@ -53,6 +53,22 @@ namespace LantaTix.Tests
         public void OpenMenu() => Act(() => ((FlyoutPage)Application.Current.MainPage).IsPresented = true);
 
         /// <summary>
+        /// Opens the page from the side menu, after picking the project there when one is named.
+        /// </summary>
+        public void OpenFromMenu(string pageName, string project = null)
+        {
+            OpenMenu();
+            var menu = ViewModel<MasterDetailViewModel>();
+            if (project != null && project != Settings.CurrentProject.Name)
+            {
+                Act(() => menu.SelectedProject = menu.ProjectList.Single(p => p.Name == project));
+                OpenMenu();
+                menu = ViewModel<MasterDetailViewModel>();
+            }
+            Execute(menu.NavigateCommand, menu.MenuItems.Single(i => i.PageName == pageName));
+        }
+
+        /// <summary>
         /// Forgets the saved session and starts the App: Welcome.
         /// </summary>
         public void StartSignedOut()

@@ -117,13 +117,13 @@ namespace LantaTix.Tests
             // The session started over a minute ago: the static mark of its start is set back.
             typeof(BaseMasterDetailViewModel).GetField("_currentSessionLaunchDateTime", BindingFlags.NonPublic | BindingFlags.Static)
                 .SetValue(null, DateTime.UtcNow.AddMinutes(-2));
-            OpenFromMenu("WikiView");
+            _app.OpenFromMenu("WikiView");
 
             Assert.IsType<FeedbackMessagePopupView>(_app.Page);
             _app.Execute(_app.ViewModel<FeedbackMessagePopupViewModel>().GoToFeedbackCommand);
 
             Assert.IsType<FeedbackView>(_app.Page);
-            OpenFromMenu("WikiView");
+            _app.OpenFromMenu("WikiView");
             Assert.IsType<WikiView>(_app.Page);
         }
 
@@ -131,7 +131,7 @@ namespace LantaTix.Tests
         public void ChangeOrganizationOpensOverviewOfChosenOrganization()
         {
             _app.SignInToOverview();
-            OpenFromMenu("SettingsView");
+            _app.OpenFromMenu("SettingsView");
             _app.Execute(_app.ViewModel<SettingsViewModel>().ChangeOrganizationCommand);
 
             var organizations = _app.ViewModel<SelectOrganizationViewModel>();
@@ -147,7 +147,7 @@ namespace LantaTix.Tests
         public void SignOutClearsSessionShowsWelcomeAndRestartStaysThere()
         {
             _app.SignInToOverview();
-            OpenFromMenu("SettingsView");
+            _app.OpenFromMenu("SettingsView");
             _app.Execute(_app.ViewModel<SettingsViewModel>().LogoutCommand);
 
             Assert.IsType<WelcomeView>(_app.Page);
@@ -162,23 +162,10 @@ namespace LantaTix.Tests
             Assert.IsType<WelcomeView>(_app.Page);
         }
 
-        private void OpenFromMenu(string pageName)
-        {
-            _app.OpenMenu();
-            var menu = _app.ViewModel<MasterDetailViewModel>();
-            _app.Execute(menu.NavigateCommand, menu.MenuItems.Single(i => i.PageName == pageName));
-        }
-
         private WikiViewModel OpenWiki(string project = null)
         {
             _app.SignInToOverview();
-            if (project != null)
-            {
-                _app.OpenMenu();
-                var menu = _app.ViewModel<MasterDetailViewModel>();
-                _app.Act(() => menu.SelectedProject = menu.ProjectList.Single(p => p.Name == project));
-            }
-            OpenFromMenu("WikiView");
+            _app.OpenFromMenu("WikiView", project);
             Assert.IsType<WikiView>(_app.Page);
             return _app.ViewModel<WikiViewModel>();
         }
@@ -186,7 +173,7 @@ namespace LantaTix.Tests
         private FeedbackViewModel OpenFeedback()
         {
             _app.SignInToOverview();
-            OpenFromMenu("FeedbackView");
+            _app.OpenFromMenu("FeedbackView");
             return _app.ViewModel<FeedbackViewModel>();
         }
 

@@ -198,15 +198,7 @@ namespace LantaTix.Tests
         private WorkItemsViewModel OpenWorkItems(string project = "Contoso Mobile")
         {
             _app.SignInToOverview();
-            _app.OpenMenu();
-            var menu = _app.ViewModel<MasterDetailViewModel>();
-            if (project != Settings.CurrentProject.Name)
-            {
-                _app.Act(() => menu.SelectedProject = menu.ProjectList.Single(p => p.Name == project));
-                _app.OpenMenu();
-                menu = _app.ViewModel<MasterDetailViewModel>();
-            }
-            _app.Execute(menu.NavigateCommand, menu.MenuItems.Single(i => i.PageName == "WorkItemsView"));
+            _app.OpenFromMenu("WorkItemsView", project);
             return _app.ViewModel<WorkItemsViewModel>();
         }
 
