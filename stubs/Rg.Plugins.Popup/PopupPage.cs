@@ -5,7 +5,7 @@ using Xamarin.Forms;
 namespace Rg.Plugins.Popup.Pages
 {
     /// <summary>
-    /// A page shown over the current one; here it is pushed and popped as an ordinary modal page, and
+    /// A page shown over the current one; here it is pushed and popped as an ordinary page, and
     /// the navigation service closes it before it opens a page that is not a popup.
     /// </summary>
     public class PopupPage : ContentPage
