@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Host;
@@ -72,12 +73,15 @@ namespace LantaTix.Tests
         {
             var board = Open<BoardsViewModel>("BoardsView");
             _app.Execute(board.FilterCommand);
+            // Features hold no item in an iteration: the list keeps its blank entry and fills again.
+            Phone.Execute("pick \"By backlog categories\" Features");
             Phone.Execute("pick \"By backlog categories\" Backlog items");
             Phone.Execute("pick \"By assignees\" Alex Morgan");
             Phone.Execute("pick \"By iterations\" Sprint 3");
             Phone.Execute("tap Apply");
 
             Assert.Equal(BacklogCategory.BacklogItems, board.FilterModel.BacklogCategory);
+            Assert.Equal("Sprint 3", board.FilterModel.Iteration);
             Assert.Equal(new[] { 28 }, board.Items.SelectMany(c => c.FilteredWorkItems).Select(w => w.Id));
 
             _app.Execute(board.FilterCommand);
@@ -97,10 +101,21 @@ namespace LantaTix.Tests
             Assert.Equal(new[] { 26, 27 }, backlog.BacklogItems.Where(b => b.LevelCounter == 1).Select(b => b.ParentWorkItem.Id));
             Assert.Contains("Offline mode", Phone.Render());
 
-            // Three letters search the whole tree (a task four levels down too); two bring the tree back.
+            // An item with no child links opens nothing.
+            _app.Execute(backlog.ShowOrHideLinksCommand, backlog.BacklogItems.Single(b => b.ParentWorkItem.Id == 26));
+            _app.Execute(backlog.ShowOrHideLinksCommand, backlog.BacklogItems.Single(b => b.ParentWorkItem.Id == 31));
+            Assert.Equal(new[] { 25, 26, 28, 29, 31, 27 }, backlog.BacklogItems.Select(b => b.ParentWorkItem.Id));
+            Assert.DoesNotContain(">> ", Phone.Render());
+
+            // Three letters search the whole tree (a task four levels down too), the list replaced on
+            // the UI thread; two bring the tree back.
+            var uiThread = Phone.Run(() => Environment.CurrentManagedThreadId);
+            var threads = new List<int>();
+            backlog.PropertyChanged += (s, e) => threads.Add(Environment.CurrentManagedThreadId);
             _app.Act(() => backlog.Term = "cache");
             Until(() => backlog.IsPlainView);
             Assert.Equal(new[] { 28, 33 }, backlog.BacklogItems.Select(b => b.ParentWorkItem.Id).OrderBy(i => i));
+            Assert.All(threads, thread => Assert.Equal(uiThread, thread));
             _app.Act(() => backlog.Term = "ca");
             Until(() => !backlog.IsPlainView);
 
@@ -112,8 +127,7 @@ namespace LantaTix.Tests
         public void BacklogFilterByIterationAndAssignee()
         {
             var backlog = Open<BacklogsPageViewModel>("BacklogsPage");
-            Filter(backlog, "pick \"By backlog categories\" Backlog items");
-            Filter(backlog, "pick \"By iterations\" Sprint 3");
+            Filter(backlog, "pick \"By backlog categories\" Backlog items", "pick \"By iterations\" Sprint 3");
 
             var ids = backlog.BacklogItems.Select(b => b.ParentWorkItem.Id).ToList();
             Assert.Contains(28, ids);
@@ -161,6 +175,33 @@ namespace LantaTix.Tests
             Assert.Equal("Sprint 2", sprint.CurrentIteration.Name);
             Assert.Contains(sprint.Backlogs, b => b.Parent.Id == 31);
             Assert.Contains("Verify startup crash fix", Phone.Render());
+
+            // Back from the filter twice, a term is still searched once.
+            var searches = 0;
+            sprint.PropertyChanged += (s, e) => searches += e.PropertyName == nameof(sprint.Backlogs) ? 1 : 0;
+            _app.Act(() => sprint.Term = "crash");
+            Until(() => searches > 0);
+            Thread.Sleep(500);
+            Phone.Settle();
+            Assert.Equal(1, searches);
+        }
+
+        [Fact]
+        public void SprintBacklogWithoutCurrentSprintIsEmptyAndSearches()
+        {
+            // Northwind Portal's only sprint has not started yet.
+            _app.SignInToOverview();
+            _app.ChangeOrganization("northwind-labs");
+            Phone.Render();
+            _app.OpenFromMenu("SprintBacklogsPage");
+            var sprint = _app.ViewModel<SprintBacklogsPageViewModel>();
+
+            Assert.Empty(sprint.Backlogs);
+            _app.Act(() => sprint.Term = "Partner");
+            Until(() => sprint.IsPlainView);
+            _app.Act(() => sprint.Term = "");
+            Until(() => !sprint.IsPlainView);
+            Assert.DoesNotContain(">> ", Phone.Render());
         }
 
         [Fact]
@@ -209,7 +250,7 @@ namespace LantaTix.Tests
             _app.WorkItemsApi.GetWorkItemById(id, ServerFixture.Organization).GetAwaiter().GetResult().Data.Fields.State;
 
         /// <summary>
-        /// Searches run 300 ms after the last keystroke, off the UI thread.
+        /// Searches run 300 ms after the last keystroke.
         /// </summary>
         private static void Until(Func<bool> condition)
         {

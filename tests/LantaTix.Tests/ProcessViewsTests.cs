@@ -26,10 +26,7 @@ namespace LantaTix.Tests
         public void NewBasicTaskAndCmmiReviewShowTheirOwnFields()
         {
             _app.SignInToOverview();
-            _app.OpenFromMenu("SettingsView");
-            _app.Execute(_app.ViewModel<SettingsViewModel>().ChangeOrganizationCommand);
-            var organizations = _app.ViewModel<SelectOrganizationViewModel>();
-            _app.Execute(organizations.SelectOrganizationCommand, organizations.OrganizationsList.Single(o => o.OrganizationName == "northwind-labs"));
+            _app.ChangeOrganization("northwind-labs");
 
             AssertMoreOptionsShow("Tailspin Toys", WorkItemType.Task, "Remaining work");
             AssertMoreOptionsShow("Woodgrove Bank", WorkItemType.Review, "Called by");

@@ -69,6 +69,17 @@ namespace LantaTix.Tests
         }
 
         /// <summary>
+        /// From the side menu's Settings, changes to the organization: Overview of its first project.
+        /// </summary>
+        public void ChangeOrganization(string organization)
+        {
+            OpenFromMenu("SettingsView");
+            Execute(ViewModel<SettingsViewModel>().ChangeOrganizationCommand);
+            var organizations = ViewModel<SelectOrganizationViewModel>();
+            Execute(organizations.SelectOrganizationCommand, organizations.OrganizationsList.Single(o => o.OrganizationName == organization));
+        }
+
+        /// <summary>
         /// Forgets the saved session and starts the App: Welcome.
         /// </summary>
         public void StartSignedOut()

@@ -65,8 +65,11 @@ namespace LantaTix.Tests
 
             Assert.IsType<WikiItemView>(_app.Page);
             var page = _app.ViewModel<WikiItemViewModel>();
-            Assert.Contains("<strong>two weeks</strong>", ((HtmlWebViewSource)page.PageSource).Html);
+            var html = ((HtmlWebViewSource)page.PageSource).Html;
+            Assert.Contains("<strong>two weeks</strong>", html);
             Assert.Contains("Release train: every two weeks.", Phone.Render());
+            // HTML written in the page's markdown is shown as text.
+            Assert.Contains("&lt;span&gt;Demo on Fridays.&lt;/span&gt;", html);
         }
 
         [Fact]

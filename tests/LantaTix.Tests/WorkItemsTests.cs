@@ -69,9 +69,9 @@ namespace LantaTix.Tests
             var list = OpenWorkItems();
             ApplyFilter(list, filter =>
             {
-                // The switch's command runs after the flip: with completed shown the last state goes.
+                // The switch's command runs after the flip: with completed shown the last state stays.
                 Assert.True(filter.FilterModel.ShowCompletedWorkItems);
-                Assert.DoesNotContain(WorkItemState.Ready, filter.FilterOptions);
+                Assert.Contains(WorkItemState.Ready, filter.FilterOptions);
                 Assert.Contains(SortByOptions.Title, filter.SortOptions);
                 filter.FilterModel.WorkItemState = WorkItemState.Done;
                 filter.FilterModel.SortByOption = SortByOptions.Title;
@@ -188,6 +188,9 @@ namespace LantaTix.Tests
 
             link = page.LinksGroupedList.Single().Single();
             _app.Execute(page.RemoveLinkCommand, link);
+            Assert.Empty(page.LinksGroupedList);
+            // A tag added before the save leaves the removed link off the list.
+            AddTag(page, "linked");
             Assert.Empty(page.LinksGroupedList);
             _app.Execute(page.CreateWorkItemCommand);
             Assert.Empty(ServerItem(page.WorkItem.Id).Links ?? new System.Collections.Generic.List<LinkApiModel>());

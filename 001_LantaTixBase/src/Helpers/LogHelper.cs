@@ -90,14 +90,19 @@ namespace LantaTix.Base.Helpers
                 {
                     lock (_fileLocker)
                     {
-                        // Delete comes first because File.Move throws when the target exists.
-                        if (File.Exists(_previousFilePath))
+                        // Only the first setup of a run moves the log aside, so a second one, from
+                        // another thread logging at the same time, keeps the prior session's file.
+                        if (!_moved)
                         {
-                            File.Delete(_previousFilePath);
-                        }
+                            // Delete comes first because File.Move throws when the target exists.
+                            if (File.Exists(_previousFilePath))
+                            {
+                                File.Delete(_previousFilePath);
+                            }
 
-                        File.Move(_currentFilePath, _previousFilePath);
-                        _moved = true;
+                            File.Move(_currentFilePath, _previousFilePath);
+                            _moved = true;
+                        }
                     }
                 }
             }

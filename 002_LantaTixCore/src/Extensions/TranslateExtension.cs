@@ -45,7 +45,7 @@ public class TranslateExtension : IMarkupExtension
         var value = ResMgr.Value.GetString(Text, ci);
         if (value == null)
         {
-            throw new ArgumentException($"Key '{Text}' was not found in resources '{ResourceId}' for culture '{ci.Name}'.", nameof(Text));
+            throw new ArgumentException($"Key '{Text}' was not found in resources '{ResourceId}' for culture '{ci?.Name}'.", nameof(Text));
         }
 
         return value;

@@ -41,6 +41,7 @@ public static class WebExtension
         // Any status not listed maps to Failed.
         return statusCode switch
         {
+            HttpStatusCode.OK => ResponseCode.Success,
             HttpStatusCode.Accepted => ResponseCode.Success,
             HttpStatusCode.BadRequest => ResponseCode.BadRequest,
             HttpStatusCode.Forbidden => ResponseCode.Forbidden,

@@ -48,7 +48,7 @@ public class RequestHelper
                     viewModel.UserDialogs.Alert(BaseStringResources.NoInternetConnection);
                     break;
                 case ResponseCode.BadRequest:
-                    viewModel.UserDialogs.Alert(response.Message);
+                    viewModel.UserDialogs.Alert(BaseStringResources.RequestError);
                     break;
                 case ResponseCode.Failed:
                     viewModel.UserDialogs.Alert(BaseStringResources.ServerError);

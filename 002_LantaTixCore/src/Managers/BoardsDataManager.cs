@@ -85,9 +85,7 @@ namespace LantaTix.Core.Managers
             IResponseData<BacklogWorkItemsApiModel> workItemsInfo = await workItemsInfoTask;
             IResponseData<WiqlQueryApiResult> closedItemsInfo = await closedItemsInfoTask;
 
-            // The closed-items query is not checked here, so a failed query still reaches the next
-            // line and reads its Data.
-            if (columnsInfo.Success == false || workItemsInfo.Success == false) return null;
+            if (columnsInfo.Success == false || workItemsInfo.Success == false || closedItemsInfo.Success == false) return null;
 
             List<string> workItemsId = workItemsInfo.Data.WorkItems?.Select(x => x.Target.Id).ToList();
             List<string> closedItemsId = closedItemsInfo.Data.WorkItems?.Select(x => x.Id.ToString()).ToList();

@@ -69,6 +69,11 @@ namespace LantaTix.Core.Managers
 						response.Data.Items.Select(workItem => workItem.Target?.Id)
 											.ToList(), parameters);
 
+					if (!workItemsResponseResult.Success)
+					{
+						return new ResponseData<IEnumerable<WorkItemRelationUiModel>> { Code = workItemsResponseResult.Code };
+					}
+
 					// An item counts as unparented when its "Parent" link points at an item not in
 					// this sprint, or when it has no parent link and no board column.
 					var unparentedItems = workItemsResponseResult.Data.Items

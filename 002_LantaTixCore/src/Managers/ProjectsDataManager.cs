@@ -118,7 +118,7 @@ namespace LantaTix.Core.Managers
                 // Must follow WhenAll because the team member lookup takes the descriptor value; a
                 // null descriptor is passed through as null rather than skipping the call.
                 var teamMembersResponse = await _teamsApiService.GetTeamMembers(organizationName, projectDescriptor.Data?.Value);
-                var teamMembers = teamMembersResponse.Data.Items?
+                var teamMembers = teamMembersResponse.Data?.Items?
                     .Select(v => v.ToTeamMemberModel(organizationName))
                     .ToList();
 

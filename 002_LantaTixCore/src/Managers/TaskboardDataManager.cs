@@ -68,10 +68,10 @@ namespace LantaTix.Core.Managers
             }
 
             var defaultItems = await _iterationsDataManager.GetIterationWorkItems(organizationName, projectName, teamId, iterationId, new WorkItemRevisionsFilterOptions { Expand = WorkItemExpandParameterEnum.All });
-            if (defaultItems.Data != null && defaultItems.Data.Count() > 0)
+            if (taskboardColumns.Success && defaultItems.Data != null && defaultItems.Data.Count() > 0)
             {
                 // TaskboardInfo has to be set on every child before GroupItems, which groups by
-                // TaskboardInfo.ColumnName.
+                // TaskboardInfo.ColumnName; a failed taskboard work-item request has none to set.
                 SetupTaskboardInfo(defaultItems.Data, taskboardColumns.Data?.Items);
                 return new ResponseData<IEnumerable<TaskboardItemUiModel>>
                     {Code = ResponseCode.Success, Data = GroupItems(defaultItems.Data, availableColumnsData.Data?.Columns)};

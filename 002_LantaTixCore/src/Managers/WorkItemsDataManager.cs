@@ -57,11 +57,15 @@ namespace LantaTix.Core.Managers
                 if (workItemResponse.Success)
                 {
                     var lst = workItemResponse.Data.Items?.Select(v => v.ToWorkItemModel()).ToList();
-                    // Data is set only when at least one item maps; if the second request fails or
-                    // returns no items, Data keeps whatever the ResponseData constructor set while
-                    // the code still comes from the search response.
+                    // Data is set only when at least one item maps; if the second request returns
+                    // no items, Data keeps whatever the ResponseData constructor set.
                     if (lst?.Count > 0)
                         result.Data = new List<WorkItemUiModel>(lst);
+                }
+                else
+                {
+                    // A failed second request is reported with its own code and message.
+                    result = new ResponseData<List<WorkItemUiModel>>(workItemResponse);
                 }
             }
 
@@ -195,8 +199,8 @@ namespace LantaTix.Core.Managers
             {
                 var links = result.Data.Links.ToLinkUiModelList();
                 // One GetWorkItemById request per link runs concurrently, and Task.WhenAll keeps
-                // the output in the same order as the links. Each linked item is read from Data
-                // without checking Success.
+                // the output in the same order as the links. A linked item that can't be read
+                // leaves LinkedWorkItem unset.
                 var resultLinks = await Task.WhenAll(links.Select(async link =>
                 {
                     // The linked item id is the last segment of the link URI. If that segment does
@@ -210,7 +214,7 @@ namespace LantaTix.Core.Managers
                     if (id != null && int.TryParse(id, out var wiId))
                     {
                         var linkedWorkItem = await _workItemsApiService.GetWorkItemById(wiId, organizationName, null);
-                        resultLink.LinkedWorkItem = linkedWorkItem.Data.ToWorkItemModel();
+                        resultLink.LinkedWorkItem = linkedWorkItem.Data?.ToWorkItemModel();
                     }
                     return resultLink;
                 }));
@@ -281,9 +285,9 @@ namespace LantaTix.Core.Managers
 
         public async Task<IResponseData<WorkItemUiModel>> CreateWorkItem(WorkItemUiModel newWorkItem, string organizationName, string projectName)
         {
+            await _tokenService.RefreshToken();
 
-            // The token is not refreshed here, unlike the other requests. A null TypeModel passes
-            // the key null on to the API service.
+            // A null TypeModel passes the key null on to the API service.
             IResponseData<WorkItemApiModel> result = await _workItemsApiService.CreateWorkItem(
                 newWorkItem.ToWorkItemApiModel().Fields, organizationName, projectName, newWorkItem.TypeModel?.Type.WorkItemTypeToKey());
 

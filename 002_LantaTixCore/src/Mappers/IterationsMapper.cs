@@ -85,6 +85,12 @@ namespace LantaTix.Core.Mappers
 						  var target = workItemApiModels.FirstOrDefault(workItem => workItem.Id.ToString() == relation.Target?.Id)
 											   ?.ToWorkItemModel();
 
+						  // A target that was not among the retrieved items leaves the source alone.
+						  if (target == null)
+						  {
+							  return new Tuple<WorkItemUiModel, WorkItemUiModel>(source, null);
+						  }
+
 						  // Find returns default, Unspecified, when no banned type matches, so any
 						  // other value means the target's type must stay a parent.
 						  if (itemsThatShouldBeParent.Find(item => item == target.TypeModel.Type) != Base.Models.UiModels.Enums.WorkItemType.Unspecified)

@@ -83,8 +83,9 @@ namespace LantaTix.Core.Mappers
                 operations.Add(GetOperation("Microsoft.VSTS.CMMI.ProposedFix", workItemApiModel.ProposedFix));
             }
             // These string fields are skipped when they are null, empty or whitespace. Fields
-            // tested only against null are sent even when empty. Reading from the server turns a
-            // missing value into an empty string, so those fields are then sent as empty strings.
+            // tested only against null are sent even when empty. Reading from the server leaves
+            // those fields null when the item has no value, so only a field the user emptied is
+            // sent as an empty string.
             if (!string.IsNullOrWhiteSpace(workItemApiModel.Triage))
             {
                 operations.Add(GetOperation("Microsoft.VSTS.Common.Triage", workItemApiModel.Triage));
@@ -373,8 +374,9 @@ namespace LantaTix.Core.Mappers
         #region UI
 
         /// <summary>
-        /// Maps a server work item into the editing model. Every missing string field becomes an
-        /// empty string, so the editor never sees null text.
+        /// Maps a server work item into the editing model. A missing string field becomes an empty
+        /// string, except the fields that a save sends whenever they are not null: those stay null,
+        /// so a save does not send fields the item never had.
         /// </summary>
         public static WorkItemUiModel ToWorkItemModel(this WorkItemApiModel apiModel)
         {
@@ -393,9 +395,9 @@ namespace LantaTix.Core.Mappers
             // The state is matched by exact name within the type's supported states. A name that
             // is not listed leaves StateModel null, while the plain State text is still kept.
             var state = itemType?.SupportedStates.FirstOrDefault(v => v.Name == fields.State);
-            // Tags are split on ';' only, and spaces are kept. For example, "ui; bug" becomes "ui"
-            // and " bug", and a trailing ';' adds an empty last entry.
-            var tags = fields.Tags != null ? fields.Tags.Split(';').ToList() : new List<string>();
+            // Tags are split on ';' and trimmed, and empty entries are dropped. For example, "ui;
+            // bug;" becomes "ui" and "bug".
+            var tags = fields.Tags != null ? fields.Tags.Split(';').Select(tag => tag.Trim()).Where(tag => tag.Length > 0).ToList() : new List<string>();
             var model = new WorkItemUiModel
             {
                 Id = apiModel.Id,
@@ -403,12 +405,12 @@ namespace LantaTix.Core.Mappers
                 Title = new ValidatableObject<string>(fields.Title ?? string.Empty),
                 Description = fields.Description ?? string.Empty,
                 Resolution = fields.Resolution ?? string.Empty,
-                ReproSteps = fields.ReproSteps ?? string.Empty,
-                SystemInfo = fields.SystemInfo ?? string.Empty,
-                FoundIn = fields.FoundIn ?? string.Empty,
-                IntegrationBuild = fields.IntegrationBuild ?? string.Empty,
-                AcceptanceCriteria = fields.AcceptanceCriteria ?? string.Empty,
-                Steps = fields.Steps ?? string.Empty,
+                ReproSteps = fields.ReproSteps,
+                SystemInfo = fields.SystemInfo,
+                FoundIn = fields.FoundIn,
+                IntegrationBuild = fields.IntegrationBuild,
+                AcceptanceCriteria = fields.AcceptanceCriteria,
+                Steps = fields.Steps,
                 AreaPath = fields.AreaPath ?? string.Empty,
                 IterationPath = fields.IterationPath ?? string.Empty,
                 StateModel = state,
@@ -418,13 +420,13 @@ namespace LantaTix.Core.Mappers
                 CreatedBy = fields.CreatedBy.ToTeamMemberModel(),
                 ChangedDate = fields.ChangedDate,
                 CreatedDate = fields.CreatedDate,
-                Priority = fields.Priority ?? string.Empty,
-                ValueArea = fields.ValueArea ?? string.Empty,
-                Risk = fields.Risk ?? string.Empty,
-                Activity = fields.Activity ?? string.Empty,
-                Severity = fields.Severity ?? string.Empty,
-                AutomationStatus = fields.AutomationStatus ?? string.Empty,
-                Blocked = fields.Blocked ?? string.Empty,
+                Priority = fields.Priority,
+                ValueArea = fields.ValueArea,
+                Risk = fields.Risk,
+                Activity = fields.Activity,
+                Severity = fields.Severity,
+                AutomationStatus = fields.AutomationStatus,
+                Blocked = fields.Blocked,
                 Effort = new ValidatableObject<string>(fields.Effort),
                 RemainingWork = new ValidatableObject<string>(fields.RemainingWork),
                 StoryPoints = new ValidatableObject<string>(fields.StoryPoints),
@@ -447,39 +449,39 @@ namespace LantaTix.Core.Mappers
                 TeamProjectId = fields.TeamProject,
                 Tags = new ObservableCollection<string>(tags),
                 BoardColumn = fields.BoardColumn,
-                Analysis = fields.Analysis ?? string.Empty,
-                Comments = fields.Comments ?? string.Empty,
-                ContingencyPlan = fields.ContingencyPlan ?? string.Empty,
-                CorrectiveActionActualResolution = fields.CorrectiveActionActualResolution ?? string.Empty,
-                CorrectiveActionPlan = fields.CorrectiveActionPlan ?? string.Empty,
-                Discipline = fields.Discipline ?? string.Empty,
-                ImpactAssessmentHtml = fields.ImpactAssessmentHtml ?? string.Empty,
-                ImpactOnArchitecture = fields.ImpactOnArchitecture ?? string.Empty,
-                ImpactOnDevelopment = fields.ImpactOnDevelopment ?? string.Empty,
-                ImpactOnTechnicalPublications = fields.ImpactOnTechnicalPublications ?? string.Empty,
-                ImpactOnTest = fields.ImpactOnTest ?? string.Empty,
-                ImpactOnUserExperience = fields.ImpactOnUserExperience ?? string.Empty,
-                Justification = fields.Justification ?? string.Empty,
-                Minutes = fields.Minutes ?? string.Empty,
-                MitigationPlan = fields.MitigationPlan ?? string.Empty,
-                ProposedFix = fields.ProposedFix ?? string.Empty,
+                Analysis = fields.Analysis,
+                Comments = fields.Comments,
+                ContingencyPlan = fields.ContingencyPlan,
+                CorrectiveActionActualResolution = fields.CorrectiveActionActualResolution,
+                CorrectiveActionPlan = fields.CorrectiveActionPlan,
+                Discipline = fields.Discipline,
+                ImpactAssessmentHtml = fields.ImpactAssessmentHtml,
+                ImpactOnArchitecture = fields.ImpactOnArchitecture,
+                ImpactOnDevelopment = fields.ImpactOnDevelopment,
+                ImpactOnTechnicalPublications = fields.ImpactOnTechnicalPublications,
+                ImpactOnTest = fields.ImpactOnTest,
+                ImpactOnUserExperience = fields.ImpactOnUserExperience,
+                Justification = fields.Justification,
+                Minutes = fields.Minutes,
+                MitigationPlan = fields.MitigationPlan,
+                ProposedFix = fields.ProposedFix,
                 Reason = fields.Reason ?? string.Empty,
-                HowFound = fields.HowFound ?? string.Empty,
-                FoundInEnvironment = fields.FoundInEnvironment ?? string.Empty,
-                Symptom = fields.Symptom ?? string.Empty,
+                HowFound = fields.HowFound,
+                FoundInEnvironment = fields.FoundInEnvironment,
+                Symptom = fields.Symptom,
                 Committed = fields.Committed ?? string.Empty,
                 Escalate = fields.Escalate ?? string.Empty,
                 Probability = new ValidatableObject<string>(fields?.Probability),
                 TaskType = fields.TaskType ?? string.Empty,
-                MeetingType = fields.MeetingType ?? string.Empty,
+                MeetingType = fields.MeetingType,
                 RequiresTest = fields.RequiresTest ?? string.Empty,
                 RequiresReview = fields.RequiresReview ?? string.Empty,
                 Triage = fields.Triage ?? string.Empty,
                 UserAcceptanceTest = fields.UserAcceptanceTest ?? string.Empty,
                 RootCause = fields.RootCause ?? string.Empty,
                 RequirementType = fields.RequirementType ?? string.Empty,
-                Purpose = fields.Purpose ?? string.Empty,
-                MitigationTriggers = fields.MitigationTriggers ?? string.Empty,
+                Purpose = fields.Purpose,
+                MitigationTriggers = fields.MitigationTriggers,
                 PersonId = fields.PersonId ?? string.Empty,
                 ActivatedBy = fields.ActivatedBy.ToTeamMemberModel(),
                 AuthorizedAs = fields.AuthorizedAs.ToTeamMemberModel(),
@@ -549,7 +551,7 @@ namespace LantaTix.Core.Mappers
                     Title = uiModel.Title.Value,
                     AreaPath = uiModel.AreaPath,
                     IterationPath = uiModel.IterationPath,
-                    WorkItemType = EnumsMapper.WorkItemTypeToKey(uiModel.TypeModel.Type),
+                    WorkItemType = uiModel.TypeModel?.Type.WorkItemTypeToKey(),
                     AssignedTo = uiModel.AssignedTo?.ToUserApiModel(),
                     State = uiModel.StateModel?.Name,
                     Description = uiModel.Description,

@@ -28,14 +28,15 @@ namespace LantaTix.Core.Services
             private set
             {
                 // The check reads the field before the main-thread update runs, so two quick sets
-                // of the same new value can both pass and queue two updates.
+                // of the same new value can both pass and queue two updates; the second one then
+                // changes nothing and raises no event.
                 if (_connectionStatus != value)
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        SetProperty(ref _connectionStatus, value);
                         // The event fires only after SetProperty, so handlers see the new value.
-                        OnStatusChanged();
+                        if (SetProperty(ref _connectionStatus, value))
+                            OnStatusChanged();
                     });
                 }
             }

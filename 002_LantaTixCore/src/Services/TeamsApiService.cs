@@ -41,9 +41,7 @@ namespace LantaTix.Core.Services
                 { "api-version", "5.1" }
             };
 
-            // queryStringParams is built above but not passed here, so no api-version is sent with
-            // this request.
-            var response = await GetAsync<TeamSettingsApiModel>($"https://dev.azure.com/{organizationName}/{project}/{team}/_apis/work/teamsettings");
+            var response = await GetAsync<TeamSettingsApiModel>($"https://dev.azure.com/{organizationName}/{project}/{team}/_apis/work/teamsettings", queryStringParams);
 
             // On failure an empty settings object is returned instead of a response wrapper, so
             // callers never see the error.

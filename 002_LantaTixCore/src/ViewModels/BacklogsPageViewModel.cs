@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using LantaTix.Base.Contracts.Managers;
@@ -147,9 +148,9 @@ namespace LantaTix.Core.ViewModels
             _filteredBacklogs = new ObservableRangeCollection<BacklogItemUiModel>();
 
             // Searches run only after 300 ms with no new term, so typing "abcd" quickly starts one
-            // search for "abcd" rather than four. The handler is async void inside Subscribe, so
-            // its exceptions do not reach the observable.
-            _term.Throttle(TimeSpan.FromMilliseconds(300)).Subscribe(async term => await ExecuteTermSearch(term));
+            // search for "abcd" rather than four, on the UI thread that the lists are bound on. The
+            // handler is async void inside Subscribe, so its exceptions do not reach the observable.
+            _term.Throttle(TimeSpan.FromMilliseconds(300)).ObserveOn(SynchronizationContext.Current).Subscribe(async term => await ExecuteTermSearch(term));
 
             EmptyListMessage = BaseStringResources.EmptyListMessage;
         }
@@ -219,7 +220,7 @@ namespace LantaTix.Core.ViewModels
                 // Cleared first so the old items do not stay visible while the new ones load.
                 BacklogItems.Clear();
                 IsLoading = true;
-                var response = await GetBacklogsGroups();
+                var response = (await GetBacklogsGroups())?.ToList();
                 if (response != null && response.ToList().Count > 0)
                 {
                     _inputBacklogItems = new ObservableRangeCollection<BacklogItemUiModel>(response);
@@ -296,6 +297,12 @@ namespace LantaTix.Core.ViewModels
             if (!(parentItem.Children?.Count > 0))
             {
                 UpdateChildren(parentItem);
+            }
+
+            // An item without child links has no children to fetch or show.
+            if (parentItem.Children == null)
+            {
+                return;
             }
 
             // Links for the children are fetched once per parent, so the grandchildren can be

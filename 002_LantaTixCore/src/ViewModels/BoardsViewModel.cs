@@ -271,6 +271,7 @@ namespace LantaTix.Core.ViewModels
             }
             catch (Exception ex)
             {
+                IsLoading = false;
                 HandleError(ex, "");
             }
         }
@@ -299,15 +300,15 @@ namespace LantaTix.Core.ViewModels
 
         async Task SetBoard()
         {
-            // IsLoading stays true if GetBoards throws, because this method has no catch; the
-            // exception reaches the caller's handler.
+            // This method has no catch: if GetBoards throws, the exception reaches the caller's
+            // handler, which clears IsLoading.
             IsLoading = true;
 
             //Get Boards 
             var response = await _boardsDataManager.GetBoards(Settings.CurrentOrganization.OrganizationName, Settings.CurrentProject.Name, Settings.CurrentProject.ProjectDetails.DefaultTeamId);
             // The board is looked up by the backlog category's display name. If none matches,
-            // BoardId becomes null and is still assigned.
-            var boardId = response.FirstOrDefault(v => v.Name == EnumsMapper.BacklogCategoryToString(FilterModel.BacklogCategory))?.Id;
+            // BoardId becomes null and is still assigned; with no filter there is no board.
+            var boardId = FilterModel == null ? null : response.FirstOrDefault(v => v.Name == EnumsMapper.BacklogCategoryToString(FilterModel.BacklogCategory))?.Id;
 
             if (FilterModel?.BoardId != boardId)
                 FilterModel.BoardId = boardId;
@@ -337,12 +338,11 @@ namespace LantaTix.Core.ViewModels
                 // Filtering runs after Items is replaced because the new columns start unfiltered;
                 // skipping it would show the whole column until the next search.
                 FilterWorkItems();
-                // IsLoading is cleared only on success; if the request throws, it stays true and
-                // the refresh and select commands keep returning early.
                 IsLoading = false;
             }
             catch (Exception ex)
             {
+                IsLoading = false;
                 HandleError(ex, ex.Message);
             }
         }

@@ -73,8 +73,8 @@ namespace LantaTix.Core.ViewModels
                     return;
                 
                 SetProperty(ref _selectedProject, value);
-                    // Settings.CurrentProject must be non-null here, or this throws.
-                    if (Settings.CurrentProject.Id != value.Id)
+                    // With no stored project, the picked one is stored.
+                    if (Settings.CurrentProject?.Id != value.Id)
                     {
                         Settings.CurrentProject = value;
                         // Pages listening for MessageSentEvent match on the text "ReloadData", so
@@ -227,9 +227,8 @@ namespace LantaTix.Core.ViewModels
                         ProjectList.AddRange(projectsModel, NotifyCollectionChangedAction.Add);
                     }
 
-                    // Restore the stored project if it still exists; this fails if
-                    // Settings.CurrentProject is null.
-                    SelectedProject = ProjectList.FirstOrDefault(v => v.Id == Settings.CurrentProject.Id);
+                    // Restore the stored project if it still exists.
+                    SelectedProject = ProjectList.FirstOrDefault(v => v.Id == Settings.CurrentProject?.Id);
                     if (SelectedProject == null)
                     {
                         // Fall back to the first project alphabetically; if the list is empty this

@@ -239,10 +239,11 @@ namespace LantaTix.Core.ViewModels
                 if (parameters.TryGetValue(NavigationExtention.NewLinkNavigationParameter, out LinkUiModel link) && link != null)
                     AddNewLink(link);
 
-                // Links are only fetched when no new link came back from the popup, so a link
-                // added locally is not overwritten by the server list. The loading indicator only
-                // shows while the list is still empty.
-                if (!parameters.ContainsKey(NavigationExtention.NewLinkNavigationParameter))
+                // Links are only fetched when no new link came back from the popup and no link
+                // change is waiting for the save, so links added or removed locally are not
+                // overwritten by the server list. The loading indicator only shows while the list
+                // is still empty.
+                if (!parameters.ContainsKey(NavigationExtention.NewLinkNavigationParameter) && _linksSynkList.Count == 0)
                     await FetchLinks(!(LinksGroupedList?.Count > 0));
 
                 var iterationsResponse = await _iterationsDataManager.GetIterations(Settings.CurrentOrganization.OrganizationName, Settings.CurrentProject.Name, Settings.CurrentProject.ProjectDetails.DefaultTeamId);
@@ -506,6 +507,7 @@ namespace LantaTix.Core.ViewModels
             }
             catch (Exception e)
             {
+                IsLinksListLoading = false;
                 HandleError(e, e.Message);
             }
         }

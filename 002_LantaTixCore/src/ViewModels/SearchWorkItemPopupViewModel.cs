@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using LantaTix.Base.Contracts.Managers;
@@ -76,8 +77,9 @@ namespace LantaTix.Core.ViewModels
                 await base.InitializeAsync(parameters);
 
                 // Throttle waits for 300 ms of quiet, so typing "abc" quickly sends one request
-                // for "abc" rather than three.
+                // for "abc" rather than three; the results are handled on the UI thread.
                 _term.Throttle(TimeSpan.FromMilliseconds(300))
+                     .ObserveOn(SynchronizationContext.Current)
                      .Subscribe(async character =>
                      {
                          if (!IsSearching)
@@ -96,6 +98,13 @@ namespace LantaTix.Core.ViewModels
                                                                                                                  Skip = 0,
                                                                                                                  Top = 20
                                                                                                              }));
+
+                         // The answer for a term that has since changed is dropped; the search for
+                         // the newer term fills the list.
+                         if (character != Term)
+                         {
+                             return;
+                         }
 
                          if (workItemsResponse.Data != null)
                          {
@@ -143,13 +152,14 @@ namespace LantaTix.Core.ViewModels
                 }
 
                 IsItemsFetching = true;
+                var searchResults = SearchResults;
                 var workItemsResponse = await _workItemsDataManager.GetBatchOfWorkItems(Settings.CurrentOrganization?.OrganizationName,
                                                                                         Settings.CurrentProject?.Name,
                                                                                         new SearchOptionsModel
                                                                                         {
                                                                                             SearchText = Term,
                                                                                             SortBy = SortByOptions.Descending,
-                                                                                            Skip = SearchResults.Count,
+                                                                                            Skip = searchResults.Count,
                                                                                             Top = 20
                                                                                         });
 
@@ -165,8 +175,10 @@ namespace LantaTix.Core.ViewModels
                 }
 
                 // If SearchResults is still null, for example before the first search completes,
-                // this line throws and the catch resets the flags.
-                SearchResults.AddRange(workItems, System.Collections.Specialized.NotifyCollectionChangedAction.Add);
+                // reading its Count above throws and the catch resets the flags. A page for a list
+                // that a newer search has replaced is dropped.
+                if (searchResults == SearchResults)
+                    searchResults.AddRange(workItems, System.Collections.Specialized.NotifyCollectionChangedAction.Add);
                 IsItemsFetching = false;
             }
             catch (Exception e)

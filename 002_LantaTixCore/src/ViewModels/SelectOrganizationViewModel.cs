@@ -127,12 +127,12 @@ namespace LantaTix.Core.ViewModels
                         if (projectDetailsResponse.Success)
                         {
                             project.ProjectDetails = projectDetailsResponse.Data;
-                            // The organization is saved only when the details succeed, yet the
-                            // project is saved in either case.
+                            // The organization and its project are saved together, only when the
+                            // details succeed.
                             Settings.CurrentOrganization = selectedOrganization;
+                            Settings.CurrentProject = project;
                         }
 
-                        Settings.CurrentProject = project;
                         break;
                     }
                     catch (Exception e)

@@ -85,7 +85,7 @@ namespace LantaTix.Core.ViewModels
                     if (profileInfo.Success)
                     {
                         var avatarInfo = await MakeRequest(_profileApiService.GetCurrentProfileAvatar(ImageSize.Large), true);
-                        Settings.CurrentProfile = ProfileMapper.ToProfileModel(profileInfo.Data, avatarInfo.Data.Base64StringValue);
+                        Settings.CurrentProfile = ProfileMapper.ToProfileModel(profileInfo.Data, avatarInfo.Data?.Base64StringValue);
 
                         IsLoading = false;
 

@@ -70,7 +70,8 @@ namespace LantaTix.Core.ViewModels
                             if (!string.IsNullOrEmpty(page.Content))
                             {
                                 Content = page.Content;
-                                var pipeLine = new MarkdownPipelineBuilder().UseAdvancedExtensions().Build();
+                                // Raw HTML in the page is shown as text, so a page cannot run script in the view.
+                                var pipeLine = new MarkdownPipelineBuilder().UseAdvancedExtensions().DisableHtml().Build();
                                 string test = "\r\n        <!DOCTYPE html>\r\n        <html>\r\n        <head>\r\n" +
                                               "        <style>\r\n" +
                                               "        head{\r\n" +

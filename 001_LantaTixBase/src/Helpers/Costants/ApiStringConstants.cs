@@ -141,7 +141,7 @@ namespace LantaTix.Base.Helpers.Costants
         public const string WorkItemFieldHyperLinkCount = @"System.HyperLinkCount";
         public const string WorkItemFieldExternalLinkCount = @"System.ExternalLinkCount";
         public const string WorkItemFieldRelatedLinkCount = @"System.RelatedLinkCount";
-        public const string WorkItemFieldCommentCount = @"System.RelatedLinkCount";
+        public const string WorkItemFieldCommentCount = @"System.CommentCount";
         public const string WorkItemFieldRemoteLinkCount = @"System.RemoteLinkCount";
         public const string WorkItemFieldTitle = @"System.Title";
         public const string WorkItemFieldDescription = @"System.Description";

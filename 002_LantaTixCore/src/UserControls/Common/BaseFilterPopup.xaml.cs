@@ -41,13 +41,17 @@ namespace LantaTix.Core.UserControls.Common
         {
             if (bindable is BaseFilterPopup popup && oldValue != newValue)
             {
-                // A null value falls through here, so the previously shown fields stay on screen.
                 if (newValue is View view)
                 {
                     // The markup binds this ContentView to FiltersContentView on the page's
                     // BindingContext, so this assignment places a view that was set on the popup
                     // itself.
                     popup.FiltersContent.Content = view;
+                }
+                else
+                {
+                    // A null value clears the previously shown fields.
+                    popup.FiltersContent.Content = null;
                 }
             }
         }

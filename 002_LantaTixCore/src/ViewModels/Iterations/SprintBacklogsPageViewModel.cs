@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using LantaTix.Base.Contracts.Managers;
@@ -29,6 +30,7 @@ namespace LantaTix.Core.ViewModels.Iterations
         private readonly IIterationsDataManager _iterationsDataManager;
         private readonly IWorkItemsDataManager _workItemsDataManager;
         private readonly BehaviorSubject<string> _term = new BehaviorSubject<string>(string.Empty);
+        private IDisposable _termSubscription;
 
         private ObservableCollection<WorkItemRelationUiModel> _inputBacklogs;
         private IterationFilterUiModel _filterModel;
@@ -101,6 +103,8 @@ namespace LantaTix.Core.ViewModels.Iterations
 
             Iterations = new ObservableCollection<IterationUiModel>();
             _inputBacklogs = new ObservableCollection<WorkItemRelationUiModel>();
+            _filteredBacklogs = new ObservableCollection<WorkItemRelationUiModel>();
+            Backlogs = new ObservableRangeCollection<WorkItemRelationUiModel>();
             _filterModel = new IterationFilterUiModel { Type = WorkItemType.All };
             EmptyListMessage = BaseStringResources.NoWorkScheduledMessage;
         }
@@ -119,8 +123,11 @@ namespace LantaTix.Core.ViewModels.Iterations
                     await ApplyFilters(filter);
 
                 // Searches run 300 ms after typing stops, so a burst of keystrokes gives one
-                // search with the last term. Each call to this method adds one more subscription.
-                _term.Throttle(TimeSpan.FromMilliseconds(300))
+                // search with the last term, on the UI thread that the lists are bound on. The
+                // subscription of an earlier visit is replaced, so each term is searched once.
+                _termSubscription?.Dispose();
+                _termSubscription = _term.Throttle(TimeSpan.FromMilliseconds(300))
+                    .ObserveOn(SynchronizationContext.Current)
                     .Subscribe(async term => await ExecuteTermSearch(term));
 
                 // A reload is ignored while one is in progress. It clears the filter and the
@@ -156,7 +163,7 @@ namespace LantaTix.Core.ViewModels.Iterations
                     // && binds tighter than ||, so the type only counts when it is neither All nor
                     // Unknown. Any active filter restores the filtered list; with none, the full
                     // list comes back and the tree view returns.
-                    if (!string.IsNullOrEmpty(_filterModel.Iteration.Id) || !string.IsNullOrEmpty(_filterModel.Assignee?.Id)
+                    if (!string.IsNullOrEmpty(_filterModel.Iteration?.Id) || !string.IsNullOrEmpty(_filterModel.Assignee?.Id)
                         || !string.IsNullOrEmpty(_filterModel.Assignee?.DisplayName) || _filterModel.Type != WorkItemType.All
                         && _filterModel.Type != WorkItemType.Unknown)
                     {

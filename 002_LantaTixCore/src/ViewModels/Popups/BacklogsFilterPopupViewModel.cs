@@ -222,6 +222,7 @@ namespace LantaTix.Core.ViewModels.Popups
                 {
                     string.Empty
                 };
+                Iterations.AddRange(await GetAvailableIterationsAsync(false), System.Collections.Specialized.NotifyCollectionChangedAction.Add);
 
                 // Assignees and types are fetched at the same time on worker threads. Both lists
                 // are set inside those tasks.

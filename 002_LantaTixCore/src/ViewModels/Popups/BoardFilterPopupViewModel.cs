@@ -136,8 +136,8 @@ namespace LantaTix.Core.ViewModels.Popups
                     FilterModel.Type = WorkItemTypes[0];
                 }
 
-                // Iterations are reloaded only if the list has been built once. A non-empty result
-                // gets the blank entry inserted at index 0 and is reset to it.
+                // Iterations are reloaded only if the list has been built once. The result gets
+                // the blank entry inserted at index 0, even when it is empty, and is reset to it.
                 if (Iterations?.Count > 0)
                 {
                     IsLoading = true;
@@ -145,11 +145,8 @@ namespace LantaTix.Core.ViewModels.Popups
                     var availableIterations = await GetAvailableIterationsAsync(false);
 
                     Iterations = new ObservableRangeCollection<string>(availableIterations);
-                    if (Iterations?.Count > 0)
-                    {
-                        Iterations.Insert(0, "");
-                        FilterModel.Iteration = Iterations.FirstOrDefault();
-                    }
+                    Iterations.Insert(0, "");
+                    FilterModel.Iteration = Iterations.FirstOrDefault();
 
                     IsLoading = false;
                 }

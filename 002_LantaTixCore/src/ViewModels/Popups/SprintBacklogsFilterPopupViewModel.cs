@@ -107,7 +107,7 @@ namespace LantaTix.Core.ViewModels.Popups
                     var workItemTypesListArg = workItemTypes.ToList();
                     SetupWorkItemTypes(workItemTypesListArg);
 
-                    var type = WorkItemTypes.FirstOrDefault(v => v == filterModel.Type);
+                    var type = WorkItemTypes.FirstOrDefault(v => v == FilterModel.Type);
                     if (type != WorkItemType.None)
                     {
                         FilterModel.Type = type;

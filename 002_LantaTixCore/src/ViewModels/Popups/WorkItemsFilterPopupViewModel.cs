@@ -127,9 +127,9 @@ namespace LantaTix.Core.ViewModels.Popups
                .ProcessTypeToStates(
                    Settings.CurrentProject.ProjectDetails.ProjectProcessType), System.Collections.Specialized.NotifyCollectionChangedAction.Add);
 
-            // When completed items are shown, the last state from the mapper is dropped from the
+            // When completed items are hidden, the last state from the mapper is dropped from the
             // choices.
-            if (FilterModel.ShowCompletedWorkItems)
+            if (!FilterModel.ShowCompletedWorkItems)
                 FilterOptions.Remove(FilterOptions.Last());
 
             // A state that is no longer in the list falls back to All, so the selection never
