@@ -70,12 +70,12 @@ namespace LantaTix.Base.Extensions
             return navigationService.NavigateAsync(navigationUri, parameters, useModalNavigation, animated);
         }
 
-        public static Task<INavigationResult> ResetNavigation<TMenuViewModel, TNavigationViewModel1>(
+        public static Task<INavigationResult> ResetNavigation<TMenuViewModel, TNavigationViewModel>(
             this INavigationService navigationService, Type viewModel, NavigationParameters parameters = null,
             bool? useModalNavigation = null, bool animated = true, params string[] deepNavigation)
         {
             var navigationString = "app:///" + typeof(TMenuViewModel).FullName
-                                             + "/" + typeof(TNavigationViewModel1).FullName
+                                             + "/" + typeof(TNavigationViewModel).FullName
                                              + "/" + viewModel.FullName;
 
             var navigationUri = GetPathForAblosuteDeepNavigation(navigationString, deepNavigation);
@@ -142,8 +142,8 @@ namespace LantaTix.Base.Extensions
             if (Application.Current.MainPage is MasterDetailPage menuView)
                 menuView.IsPresented = false;
             else if (Application.Current.MainPage is NavigationPage navigationPage)
-                if (navigationPage.CurrentPage is MasterDetailPage innernavigationPage)
-                    innernavigationPage.IsPresented = false;
+                if (navigationPage.CurrentPage is MasterDetailPage innerMenuView)
+                    innerMenuView.IsPresented = false;
 
             // When the static service is set, it replaces the caller's service, so menu navigation
             // always runs on that one instance.

@@ -37,13 +37,13 @@ namespace LantaTix.Base.Helpers
             // that belongs to the crash.
             Crashes.GetErrorAttachments = (report) =>
             {
-                var attachmentText = LogHelper.GetLastSessionLogBytes();
+                var attachmentBytes = LogHelper.GetLastSessionLogBytes();
 
                 // Null comes back when the file is missing, too large or unreadable; a text note
                 // is attached instead.
-                if (attachmentText != null)
+                if (attachmentBytes != null)
                 {
-                    return new[] { ErrorAttachmentLog.AttachmentWithBinary(attachmentText, "logfile.log", "text/plain") };
+                    return new[] { ErrorAttachmentLog.AttachmentWithBinary(attachmentBytes, "logfile.log", "text/plain") };
                 }
                 else
                 {

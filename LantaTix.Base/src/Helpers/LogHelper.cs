@@ -141,7 +141,7 @@ namespace LantaTix.Base.Helpers
             };
 
             //Target of permanent log file
-            var fileTargetInformaionPermanent = new FileTarget
+            var fileTargetErrorPermanent = new FileTarget
             {
                 FileName = _permanentFilePath,
                 Layout = "${date} ${level} ${event-properties:item=calledPlace} ${message} ${exception:format=ToString,Data:maxInnerExceptionLevel=10} ${newline} stacktrace: ${stacktrace:topFrames=10}",
@@ -149,13 +149,13 @@ namespace LantaTix.Base.Helpers
             };
 
             // Fed only by the permanent logger, for every level.
-            var fileTargetErrorPermanent = new FileTarget
+            var fileTargetInformaionPermanent = new FileTarget
             {
                 FileName = _permanentFilePath,
                 Layout = "${date} ${message}",
                 DeleteOldFileOnStartup = false
             };
-            var consoleTarget = new DebuggerTarget
+            var debuggerTarget = new DebuggerTarget
             {
                 Layout = "${time} ${level} ${event-properties:item=calledPlace} ${message} ${exception:format=ToString,Data:maxInnerExceptionLevel=10}"
             };
@@ -164,9 +164,9 @@ namespace LantaTix.Base.Helpers
             // stack trace, plus the long-term file.
             config.AddRule(LogLevel.Debug, LogLevel.Warn, fileTargetInformaion, LoggerName);
             config.AddRule(LogLevel.Error, LogLevel.Fatal, fileTargetError, LoggerName);
-            config.AddRule(LogLevel.Error, LogLevel.Fatal, fileTargetInformaionPermanent, LoggerName);
-            config.AddRule(LogLevel.Debug, LogLevel.Fatal, consoleTarget, LoggerName);
-            config.AddRuleForAllLevels(fileTargetErrorPermanent, PermanentLoggerName);
+            config.AddRule(LogLevel.Error, LogLevel.Fatal, fileTargetErrorPermanent, LoggerName);
+            config.AddRule(LogLevel.Debug, LogLevel.Fatal, debuggerTarget, LoggerName);
+            config.AddRuleForAllLevels(fileTargetInformaionPermanent, PermanentLoggerName);
 
             LogManager.Configuration = config;
 
@@ -339,12 +339,12 @@ namespace LantaTix.Base.Helpers
                 {
                     if (File.Exists(filename))
                     {
-                        var text = File.ReadAllBytes(filename);
+                        var bytes = File.ReadAllBytes(filename);
                         // A file may exceed the 7,000,000-byte archive limit before rolling over,
                         // so size is checked again here.
-                        if (text.Length < FileLimitHigh)
+                        if (bytes.Length < FileLimitHigh)
                         {
-                            return text;
+                            return bytes;
                         }
 
                         return null;
