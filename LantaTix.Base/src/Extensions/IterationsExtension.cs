@@ -1,3 +1,4 @@
+using LantaTix.Base.Helpers.Costants;
 using LantaTix.Base.Models.UiModels.Enums;
 
 namespace LantaTix.Base.Extensions
@@ -15,15 +16,14 @@ namespace LantaTix.Base.Extensions
                 return SprintStatusEnum.None;
             }
 
-            // The match is case-sensitive, so "Past" or "CURRENT" fall to None. The literals must
-            // stay in step with SprintStatusTypeKeys.
+            // The match is case-sensitive, so "Past" or "CURRENT" fall to None.
             switch (sprintStatusStirng)
             {
-                case "past":
+                case SprintStatusTypeKeys.Past:
                     return SprintStatusEnum.Past;
-                case "current":
+                case SprintStatusTypeKeys.Current:
                     return SprintStatusEnum.Current;
-                case "future":
+                case SprintStatusTypeKeys.Future:
                     return SprintStatusEnum.Future;
                 default:
                     return SprintStatusEnum.None;

@@ -30,7 +30,7 @@ namespace LantaTix.Base.Helpers
             get
             {
                 // Содержит в себе информацию о текущем пользователе
-                var currentProfileString = Preferences.Get(nameof(CurrentProfile), default(string)!);
+                var currentProfileString = Preferences.Get(nameof(CurrentProfile), default(string));
 
                 if (!string.IsNullOrWhiteSpace(currentProfileString))
                 {
@@ -54,7 +54,7 @@ namespace LantaTix.Base.Helpers
             get
             {
                 // Содержит в себе информацию о текущей организации
-                var currentOrganizationString = Preferences.Get(nameof(CurrentOrganization), default(string)!);
+                var currentOrganizationString = Preferences.Get(nameof(CurrentOrganization), default(string));
                 if (!string.IsNullOrWhiteSpace(currentOrganizationString))
                 {
                     return JsonConvert.DeserializeObject<OrganizationModel>(currentOrganizationString);
@@ -75,7 +75,7 @@ namespace LantaTix.Base.Helpers
             get
             {
                 // Содержит в себе информацию о текущем проекте
-                var currentProjectString = Preferences.Get(nameof(CurrentProject), default(string)!);
+                var currentProjectString = Preferences.Get(nameof(CurrentProject), default(string));
 
                 if (!string.IsNullOrWhiteSpace(currentProjectString))
                 {
@@ -128,7 +128,7 @@ namespace LantaTix.Base.Helpers
         {
             get
             {
-                var teamSettingsString = Preferences.Get(nameof(TeamSettings), default(string)!);
+                var teamSettingsString = Preferences.Get(nameof(TeamSettings), default(string));
 
                 if (!string.IsNullOrWhiteSpace(teamSettingsString))
                 {

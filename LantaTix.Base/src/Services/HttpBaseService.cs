@@ -84,13 +84,13 @@ namespace LantaTix.Base.Services
         /// form, anything else sends the payload as JSON in contentType.
         /// </summary>
         protected virtual async Task<HttpResponse> MakeRequest(HttpMethodEnum method, string url,
-            Dictionary<string, string> parameters, object payload, CancellationToken token, bool needAccessToken, Type httpContent, string contentType = "application/json")
+            Dictionary<string, string> parameters, object payload, CancellationToken token, bool needAccessToken, Type httpContent, string contentType = ConstantHelper.ApplicationJson)
         {
             return await _httpClientService.SendAsync<string>(method, url, parameters, payload, token, needAccessToken, httpContent, contentType);
         }
 
         protected virtual Task<HttpResponse<T>> MakeRequest<T>(HttpMethodEnum method, string url,
-            Dictionary<string, string> parameters, object payload, CancellationToken token, bool needAccessToken, Type httpContent, string contentType = "application/json")
+            Dictionary<string, string> parameters, object payload, CancellationToken token, bool needAccessToken, Type httpContent, string contentType = ConstantHelper.ApplicationJson)
         {
             return _httpClientService.SendAsync<T>(method, url, parameters, payload, token, needAccessToken, httpContent, contentType);
         }

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using LantaTix.Base.Helpers.Costants;
 using LantaTix.Base.Models.ApiModels;
 using LantaTix.Base.Models.ApiModels.Responses;
 
@@ -19,6 +20,6 @@ namespace LantaTix.Base.Contracts.Services
 
         Task<IResponseData<BacklogLevelConfigurationsListApiModel>> GetBacklogListLevels(string organization, string project, string team);
 
-        Task<IResponseData<BacklogWorkItemsApiModel>> GetBoardWorkItems(string organization, string project, string team, string backlog = "Microsoft.RequirementCategory");
+        Task<IResponseData<BacklogWorkItemsApiModel>> GetBoardWorkItems(string organization, string project, string team, string backlog = WorkItemBacklogCategoryKeys.Requirement);
     }
 }

@@ -1,8 +1,7 @@
 namespace LantaTix.Base.Helpers.Costants
 {
     /// <summary>
-    /// Timeframe values returned for iterations. They are lower case and must match the cases in
-    /// ToSprintStatusEnum.
+    /// Timeframe values returned for iterations, in lower case; ToSprintStatusEnum maps them.
     /// </summary>
     public class SprintStatusTypeKeys
     {

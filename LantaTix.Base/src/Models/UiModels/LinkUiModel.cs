@@ -13,12 +13,12 @@ namespace LantaTix.Base.Models.UiModels
     {
         public LinkGroupUiModel(ObservableCollection<LinkUiModel> group) : base(group)
         {
-            // An empty group leaves GroupTitle null and GroupType at the enum default.
+            // An empty group leaves GroupTitle null and GroupType at None.
             if (group?.Count > 0)
             {
                 GroupTitle = group.FirstOrDefault().RelationType?.Name;
-                // A first link without RelationType also falls back to the enum default.
-                GroupType = group.FirstOrDefault().RelationType?.RelationType ?? default(WorkItemRelationTypeEnum);
+                // A first link without RelationType also falls back to None.
+                GroupType = group.FirstOrDefault().RelationType?.RelationType ?? WorkItemRelationTypeEnum.None;
             }
 
        }

@@ -192,7 +192,7 @@ namespace LantaTix.Base.Models.UiModels
             foreach (var field in ValidatableFields.Where(field => field != null))
             {
                 field.Validations.Clear();
-                field.Validations.Add(field == Title ? new IsNotNullOrEmptyRule<string>() : (IValidationRule<string>)new IsNumberRule<string>());
+                field.Validations.Add(field == Title ? new IsNotNullOrEmptyRule<string>() : new IsNumberRule<string>());
             }
         }
 

@@ -4,7 +4,7 @@ namespace LantaTix.Base.Models.ApiModels.Responses
     public class Response : IResponse
     {
         /// <inheritdoc />
-        public bool IsSuccess => Code == default(ResponseCode) || Code == ResponseCode.NoContent;
+        public bool IsSuccess => Code == ResponseCode.Success || Code == ResponseCode.NoContent;
 
         /// <inheritdoc />
         public string ErrorMessage { get; set; }
@@ -21,7 +21,7 @@ namespace LantaTix.Base.Models.ApiModels.Responses
         {
             // Message defaults to an empty string, but an explicit null is stored as is.
             ErrorMessage = message;
-            // IsSuccess reads this code: the enum's default value and NoContent count as success,
+            // IsSuccess reads this code: Success and NoContent count as success,
             // and any other code as failure.
             Code = code;
         }
