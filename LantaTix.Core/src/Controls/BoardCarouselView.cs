@@ -14,18 +14,18 @@ namespace LantaTix.Core.Controls
             var columns = ItemsSource.Cast<BoardColumnModel>()?.ToList();
             // Columns are matched by reference to their FilteredWorkItems list, so the lists
             // passed in must be the same instances the columns expose.
-            var _toColumn = columns?.FirstOrDefault(x => x.FilteredWorkItems == toColumn);
-            var _fromColumn = columns?.FirstOrDefault(x => x.FilteredWorkItems == fromColumn);
+            var toBoardColumn = columns?.FirstOrDefault(x => x.FilteredWorkItems == toColumn);
+            var fromBoardColumn = columns?.FirstOrDefault(x => x.FilteredWorkItems == fromColumn);
 
-            if (_toColumn != null && _fromColumn != null)
+            if (toBoardColumn != null && fromBoardColumn != null)
             {
                 // The move is accepted only when the item sits in the source column and is not
                 // already in the target, so dropping onto the same column returns false.
-                if (!_toColumn.FilteredWorkItems.Contains(item) && _fromColumn.FilteredWorkItems.Contains(item))
+                if (!toBoardColumn.FilteredWorkItems.Contains(item) && fromBoardColumn.FilteredWorkItems.Contains(item))
                 {
                     // Only the item's column name is changed here; the column lists themselves are
                     // left as they are.
-                    item.BoardColumn = _toColumn.Name;
+                    item.BoardColumn = toBoardColumn.Name;
 
                     return true;
                 }

@@ -41,9 +41,9 @@ namespace LantaTix.Core.Converters
             }
             else
             {
-                if (value is IEnumerable<object> collectionItems2)
+                if (value is IEnumerable<object> collectionItems)
                 {
-                    return collectionItems2?.Count() > 0;
+                    return collectionItems?.Count() > 0;
                 }
                 else
                 {

@@ -24,9 +24,9 @@ public class TranslateExtension : IMarkupExtension
 
     public TranslateExtension()
     {
-        if (Application.Current is AppBase a)
+        if (Application.Current is AppBase appBase)
         {
-            if (a.Container?.Resolve(typeof(ILocalizeService)) is ILocalizeService localizeService)
+            if (appBase.Container?.Resolve(typeof(ILocalizeService)) is ILocalizeService localizeService)
             {
                 ci = localizeService.GetCurrentCultureInfo();
             }

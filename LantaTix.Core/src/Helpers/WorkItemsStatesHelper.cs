@@ -15,14 +15,14 @@ public static class WorkItemsStatesHelper
     /// </summary>
     public static List<WorkItemState> GetWorkItemStatesByProcessType(ProjectProcessType? projectProcessType)
     {
-        var basicWorkItemTypes = new List<WorkItemState>
+        var basicWorkItemStates = new List<WorkItemState>
         {
             WorkItemState.ToDo,
             WorkItemState.Doing,
             WorkItemState.Done
         };
 
-        var agileWorkItemTypes = new List<WorkItemState>
+        var agileWorkItemStates = new List<WorkItemState>
         {
             WorkItemState.New,
             WorkItemState.Active,
@@ -31,7 +31,7 @@ public static class WorkItemsStatesHelper
             WorkItemState.Closed
         };
 
-        var scrumWorkItemTypes = new List<WorkItemState>
+        var scrumWorkItemStates = new List<WorkItemState>
         {
             WorkItemState.New,
             WorkItemState.NewScrum,
@@ -40,7 +40,7 @@ public static class WorkItemsStatesHelper
             WorkItemState.Proposed
         };
 
-        var cmmiWorkItemTypes = new List<WorkItemState>
+        var cmmiWorkItemStates = new List<WorkItemState>
         {
             WorkItemState.ProposedCmmi,
             WorkItemState.Active,
@@ -52,10 +52,10 @@ public static class WorkItemsStatesHelper
         // process.
         return projectProcessType switch
         {
-            ProjectProcessType.Agile => agileWorkItemTypes,
-            ProjectProcessType.Basic => basicWorkItemTypes,
-            ProjectProcessType.Scrum => scrumWorkItemTypes,
-            ProjectProcessType.Cmmi => cmmiWorkItemTypes,
+            ProjectProcessType.Agile => agileWorkItemStates,
+            ProjectProcessType.Basic => basicWorkItemStates,
+            ProjectProcessType.Scrum => scrumWorkItemStates,
+            ProjectProcessType.Cmmi => cmmiWorkItemStates,
             _ => new List<WorkItemState>()
         };
     }

@@ -58,13 +58,13 @@ namespace LantaTix.Core.Managers
 
             await _tokenService.RefreshToken();
 
-            string state = EnumsMapper.BacklogCategoryToBacklogCategoryKey(filterModel.BacklogCategory);
+            string backlogCategoryKey = EnumsMapper.BacklogCategoryToBacklogCategoryKey(filterModel.BacklogCategory);
 
             Task<IResponseData<ItemsContainerApiModel<BoardColumnApiModel>>>
                 columnsInfoTask = _boardsApiService.GetBoardColumns(organization, project, team, filterModel.BoardId);
 
             Task<IResponseData<BacklogWorkItemsApiModel>>
-                workItemsInfoTask = _boardsApiService.GetBoardWorkItems(organization, project, team, state);
+                workItemsInfoTask = _boardsApiService.GetBoardWorkItems(organization, project, team, backlogCategoryKey);
 
             // Doubling single quotes keeps a project name such as O'Brien from ending the WIQL
             // string literal early; a null project stays null and becomes an empty literal.
@@ -144,13 +144,13 @@ namespace LantaTix.Core.Managers
 
                 // The filters are deferred and run once here, when the collection copies the
                 // sequence.
-                BoardColumnModel bcm = new BoardColumnModel()
+                BoardColumnModel columnModel = new BoardColumnModel()
                 {
                     Name = column.Name,
                     AllWorkItems = new ObservableCollection<WorkItemUiModel>(workItems)
                 };
 
-                result.Add(bcm);
+                result.Add(columnModel);
             }
 
             return result;
@@ -175,12 +175,12 @@ namespace LantaTix.Core.Managers
             {
                 if (level.IsHidden) continue;
 
-                BacklogCategory nameToBacklogCategory =
+                BacklogCategory backlogCategory =
                     EnumsMapper.BacklogLevelConfigurationNameToBacklogCategory(level.Name);
 
-                if (nameToBacklogCategory != BacklogCategory.None)
+                if (backlogCategory != BacklogCategory.None)
                 {
-                    result.Add(nameToBacklogCategory);
+                    result.Add(backlogCategory);
                 }
             }
 

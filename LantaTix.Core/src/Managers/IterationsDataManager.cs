@@ -107,7 +107,7 @@ namespace LantaTix.Core.Managers
 
 						// Id -1 matches the "-1" target id given to the placeholder relation,
 						// which lets the mapper pair the two.
-						var unparentedItem = new WorkItemApiModel
+						var unparentedPlaceholder = new WorkItemApiModel
 						{
 							Id = -1,
 							Fields = new WorkItemFieldsApiModel
@@ -116,17 +116,17 @@ namespace LantaTix.Core.Managers
 							}
 						};
 
-						workItemsResponseResult.Data.Items.Add(unparentedItem);
+						workItemsResponseResult.Data.Items.Add(unparentedPlaceholder);
 						// Count is raised by hand to stay equal to the item list after the
 						// placeholder is added.
 						workItemsResponseResult.Data.Count++;
 
-						foreach (var children in unparentedItems)
+						foreach (var unparentedWorkItem in unparentedItems)
 						{
 							var parent = response.Data.Items.First(responseItem => responseItem.Target.Id == "-1");
 							// Assumes every fetched item has a relation whose target id equals the
 							// item id; First throws otherwise.
-							var child = response.Data.Items.First(item => item.Target.Id == children.Id.ToString());
+							var child = response.Data.Items.First(item => item.Target.Id == unparentedWorkItem.Id.ToString());
 
 							// Setting the source to the placeholder's target regroups the child
 							// under the placeholder parent.
@@ -246,11 +246,11 @@ namespace LantaTix.Core.Managers
 		{
 			if (initRelations != null && initRelations.Count() > 0)
 			{
-				var project = Settings.CurrentProject.ProjectDetails;
+				var projectDetails = Settings.CurrentProject.ProjectDetails;
 
 				// With no project details the supported parent type is null, so only parents whose
 				// type compares equal to null pass the first filter.
-				WorkItemType? supportedParentType = project == null ? null : new WorkItemType?(EnumsMapper.ProjectTypeToSprintBacklogParent(project.ProjectProcessType));
+				WorkItemType? supportedParentType = projectDetails == null ? null : EnumsMapper.ProjectTypeToSprintBacklogParent(projectDetails.ProjectProcessType);
 
 				// A parent is kept when it has the sprint's backlog parent type and either has no
 				// children or has at least one Feature or UserStory child.

@@ -48,14 +48,14 @@ namespace LantaTix.Core.Managers
             // Columns and taskboard work items are fetched at the same time; the awaits after
             // WhenAll only read results that are already complete.
             var availableColumnsDataTask = _taskboardApiService.GetColumns(organizationName, projectName, teamId);
-            var taskboardColumnsTask = _taskboardApiService.GetAlldWorkItems(organizationName, projectName, teamId, iterationId);
-            await Task.WhenAll(availableColumnsDataTask, taskboardColumnsTask);
+            var taskboardWorkItemsTask = _taskboardApiService.GetAlldWorkItems(organizationName, projectName, teamId, iterationId);
+            await Task.WhenAll(availableColumnsDataTask, taskboardWorkItemsTask);
             var availableColumnsData = await availableColumnsDataTask;
-            var taskboardColumns = await taskboardColumnsTask;
+            var taskboardWorkItems = await taskboardWorkItemsTask;
 
             // Falls back to template-default columns when the team has no custom columns or the
             // taskboard work items came back NotFound; a missing Data counts as no columns.
-            if (!(availableColumnsData.Data?.Columns?.Count() > 0) || taskboardColumns.Code == ResponseCode.NotFound)
+            if (!(availableColumnsData.Data?.Columns?.Count() > 0) || taskboardWorkItems.Code == ResponseCode.NotFound)
             {
                 // Only a non-empty item list takes the default-column path; an empty result falls
                 // through to the custom-column path below and normally ends in UnknownError.
@@ -67,14 +67,14 @@ namespace LantaTix.Core.Managers
                 }
             }
 
-            var defaultItems = await _iterationsDataManager.GetIterationWorkItems(organizationName, projectName, teamId, iterationId, new WorkItemRevisionsFilterOptions { Expand = WorkItemExpandParameterEnum.All });
-            if (taskboardColumns.Success && defaultItems.Data != null && defaultItems.Data.Count() > 0)
+            var iterationItems = await _iterationsDataManager.GetIterationWorkItems(organizationName, projectName, teamId, iterationId, new WorkItemRevisionsFilterOptions { Expand = WorkItemExpandParameterEnum.All });
+            if (taskboardWorkItems.Success && iterationItems.Data != null && iterationItems.Data.Count() > 0)
             {
                 // TaskboardInfo has to be set on every child before GroupItems, which groups by
                 // TaskboardInfo.ColumnName; a failed taskboard work-item request has none to set.
-                SetupTaskboardInfo(defaultItems.Data, taskboardColumns.Data?.Items);
+                SetupTaskboardInfo(iterationItems.Data, taskboardWorkItems.Data?.Items);
                 return new ResponseData<IEnumerable<TaskboardItemUiModel>>
-                    {Code = ResponseCode.Success, Data = GroupItems(defaultItems.Data, availableColumnsData.Data?.Columns)};
+                    {Code = ResponseCode.Success, Data = GroupItems(iterationItems.Data, availableColumnsData.Data?.Columns)};
             }
             return new ResponseData<IEnumerable<TaskboardItemUiModel>>
                 {Code = ResponseCode.UnknownError};

@@ -56,11 +56,11 @@ namespace LantaTix.Core.Managers
                 IResponseData<ItemsContainerApiModel<WorkItemApiModel>> workItemResponse = await _workItemsApiService.GetWorkItemsByIds(organizationName, batchOfIds, null);
                 if (workItemResponse.Success)
                 {
-                    var lst = workItemResponse.Data.Items?.Select(v => v.ToWorkItemModel()).ToList();
+                    var workItems = workItemResponse.Data.Items?.Select(v => v.ToWorkItemModel()).ToList();
                     // Data is set only when at least one item maps; if the second request returns
                     // no items, Data keeps whatever the ResponseData constructor set.
-                    if (lst?.Count > 0)
-                        result.Data = new List<WorkItemUiModel>(lst);
+                    if (workItems?.Count > 0)
+                        result.Data = new List<WorkItemUiModel>(workItems);
                 }
                 else
                 {
@@ -139,13 +139,13 @@ namespace LantaTix.Core.Managers
             // Links are materialized once so the count check and the mapping enumerate them a
             // single time. An empty list makes no request and returns a default ResponseData with
             // no code set.
-            var enumerable = links.ToList();
-            if (enumerable.Count != 0)
+            var linkList = links.ToList();
+            if (linkList.Count != 0)
             {
                 await _tokenService.RefreshToken();
 
                 IResponseData<WorkItemApiModel> result = await _workItemsApiService.AddLink(organizationName, workItemId,
-                    enumerable.ToOperationApiModelList());
+                    linkList.ToOperationApiModelList());
                 // Only the code is copied from the API result, so any message it carries is
                 // dropped.
                 var responseData = new ResponseData<WorkItemUiModel> { Code = result.Code };

@@ -122,45 +122,45 @@ namespace LantaTix.Core.Mappers
                 // The value is typed as object so both branches of each conditional below have the
                 // same type. An empty string is sent in place of a person whose Id is empty, so
                 // that slot is cleared on the server.
-                object nullValue = string.Empty;
+                object emptyValue = string.Empty;
                 // For a Risk item all three expert slots are always sent, either as a person or as
                 // an empty string. An update therefore rewrites every slot, not only the ones the
                 // user edited.
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.SubjectMatterExpert1", workItemApiModel.SubjectMatterExpert1.Id != string.Empty ? workItemApiModel.SubjectMatterExpert1 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.SubjectMatterExpert2", workItemApiModel.SubjectMatterExpert2.Id != string.Empty ? workItemApiModel.SubjectMatterExpert2 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.SubjectMatterExpert3", workItemApiModel.SubjectMatterExpert3.Id != string.Empty ? workItemApiModel.SubjectMatterExpert3 : nullValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.SubjectMatterExpert1", workItemApiModel.SubjectMatterExpert1.Id != string.Empty ? workItemApiModel.SubjectMatterExpert1 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.SubjectMatterExpert2", workItemApiModel.SubjectMatterExpert2.Id != string.Empty ? workItemApiModel.SubjectMatterExpert2 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.SubjectMatterExpert3", workItemApiModel.SubjectMatterExpert3.Id != string.Empty ? workItemApiModel.SubjectMatterExpert3 : emptyValue));
             }
             if (EnumsMapper.KeyToWorkItemType(workItemApiModel.WorkItemType) == WorkItemType.Review)
             {
-                object nullValue = string.Empty;
+                object emptyValue = string.Empty;
                 // For a Review item all 25 person fields are always sent: eight required
                 // attendees, CalledBy, eight optional attendees and eight actual attendees. Every
                 // slot on the server is overwritten by each update.
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee1", workItemApiModel.RequiredAttendee1.Id != string.Empty ? workItemApiModel.RequiredAttendee1 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee2", workItemApiModel.RequiredAttendee2.Id != string.Empty ? workItemApiModel.RequiredAttendee2 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee3", workItemApiModel.RequiredAttendee3.Id != string.Empty ? workItemApiModel.RequiredAttendee3 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee4", workItemApiModel.RequiredAttendee4.Id != string.Empty ? workItemApiModel.RequiredAttendee4 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee5", workItemApiModel.RequiredAttendee5.Id != string.Empty ? workItemApiModel.RequiredAttendee5 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee6", workItemApiModel.RequiredAttendee6.Id != string.Empty ? workItemApiModel.RequiredAttendee6 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee7", workItemApiModel.RequiredAttendee7.Id != string.Empty ? workItemApiModel.RequiredAttendee7 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee8", workItemApiModel.RequiredAttendee8.Id != string.Empty ? workItemApiModel.RequiredAttendee8 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.CalledBy", workItemApiModel.CalledBy.Id != string.Empty ? workItemApiModel.CalledBy : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee1", workItemApiModel.OptionalAttendee1.Id != string.Empty ? workItemApiModel.OptionalAttendee1 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee2", workItemApiModel.OptionalAttendee2.Id != string.Empty ? workItemApiModel.OptionalAttendee2 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee3", workItemApiModel.OptionalAttendee3.Id != string.Empty ? workItemApiModel.OptionalAttendee3 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee4", workItemApiModel.OptionalAttendee4.Id != string.Empty ? workItemApiModel.OptionalAttendee4 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee5", workItemApiModel.OptionalAttendee5.Id != string.Empty ? workItemApiModel.OptionalAttendee5 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee6", workItemApiModel.OptionalAttendee6.Id != string.Empty ? workItemApiModel.OptionalAttendee6 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee7", workItemApiModel.OptionalAttendee7.Id != string.Empty ? workItemApiModel.OptionalAttendee7 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee8", workItemApiModel.OptionalAttendee8.Id != string.Empty ? workItemApiModel.OptionalAttendee8 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee1", workItemApiModel.ActualAttendee1.Id != string.Empty ? workItemApiModel.ActualAttendee1 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee2", workItemApiModel.ActualAttendee2.Id != string.Empty ? workItemApiModel.ActualAttendee2 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee3", workItemApiModel.ActualAttendee3.Id != string.Empty ? workItemApiModel.ActualAttendee3 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee4", workItemApiModel.ActualAttendee4.Id != string.Empty ? workItemApiModel.ActualAttendee4 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee5", workItemApiModel.ActualAttendee5.Id != string.Empty ? workItemApiModel.ActualAttendee5 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee6", workItemApiModel.ActualAttendee6.Id != string.Empty ? workItemApiModel.ActualAttendee6 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee7", workItemApiModel.ActualAttendee7.Id != string.Empty ? workItemApiModel.ActualAttendee7 : nullValue));
-                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee8", workItemApiModel.ActualAttendee8.Id != string.Empty ? workItemApiModel.ActualAttendee8 : nullValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee1", workItemApiModel.RequiredAttendee1.Id != string.Empty ? workItemApiModel.RequiredAttendee1 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee2", workItemApiModel.RequiredAttendee2.Id != string.Empty ? workItemApiModel.RequiredAttendee2 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee3", workItemApiModel.RequiredAttendee3.Id != string.Empty ? workItemApiModel.RequiredAttendee3 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee4", workItemApiModel.RequiredAttendee4.Id != string.Empty ? workItemApiModel.RequiredAttendee4 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee5", workItemApiModel.RequiredAttendee5.Id != string.Empty ? workItemApiModel.RequiredAttendee5 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee6", workItemApiModel.RequiredAttendee6.Id != string.Empty ? workItemApiModel.RequiredAttendee6 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee7", workItemApiModel.RequiredAttendee7.Id != string.Empty ? workItemApiModel.RequiredAttendee7 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.RequiredAttendee8", workItemApiModel.RequiredAttendee8.Id != string.Empty ? workItemApiModel.RequiredAttendee8 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.CalledBy", workItemApiModel.CalledBy.Id != string.Empty ? workItemApiModel.CalledBy : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee1", workItemApiModel.OptionalAttendee1.Id != string.Empty ? workItemApiModel.OptionalAttendee1 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee2", workItemApiModel.OptionalAttendee2.Id != string.Empty ? workItemApiModel.OptionalAttendee2 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee3", workItemApiModel.OptionalAttendee3.Id != string.Empty ? workItemApiModel.OptionalAttendee3 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee4", workItemApiModel.OptionalAttendee4.Id != string.Empty ? workItemApiModel.OptionalAttendee4 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee5", workItemApiModel.OptionalAttendee5.Id != string.Empty ? workItemApiModel.OptionalAttendee5 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee6", workItemApiModel.OptionalAttendee6.Id != string.Empty ? workItemApiModel.OptionalAttendee6 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee7", workItemApiModel.OptionalAttendee7.Id != string.Empty ? workItemApiModel.OptionalAttendee7 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.OptionalAttendee8", workItemApiModel.OptionalAttendee8.Id != string.Empty ? workItemApiModel.OptionalAttendee8 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee1", workItemApiModel.ActualAttendee1.Id != string.Empty ? workItemApiModel.ActualAttendee1 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee2", workItemApiModel.ActualAttendee2.Id != string.Empty ? workItemApiModel.ActualAttendee2 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee3", workItemApiModel.ActualAttendee3.Id != string.Empty ? workItemApiModel.ActualAttendee3 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee4", workItemApiModel.ActualAttendee4.Id != string.Empty ? workItemApiModel.ActualAttendee4 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee5", workItemApiModel.ActualAttendee5.Id != string.Empty ? workItemApiModel.ActualAttendee5 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee6", workItemApiModel.ActualAttendee6.Id != string.Empty ? workItemApiModel.ActualAttendee6 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee7", workItemApiModel.ActualAttendee7.Id != string.Empty ? workItemApiModel.ActualAttendee7 : emptyValue));
+                operations.Add(GetOperation("Microsoft.VSTS.CMMI.ActualAttendee8", workItemApiModel.ActualAttendee8.Id != string.Empty ? workItemApiModel.ActualAttendee8 : emptyValue));
             }
             if (!string.IsNullOrWhiteSpace(workItemApiModel.UserAcceptanceTest))
             {

@@ -23,13 +23,13 @@ namespace LantaTix.Core.Services
         public async Task<IResponseData<WorkItemApiModel>> CreateWorkItem(WorkItemFieldsApiModel newWorkItem,
             string organizationName, string projectName, string type)
         {
-            var workItem = WorkItemsMapper.ToOperationApiModel(newWorkItem, false);
+            var operations = WorkItemsMapper.ToOperationApiModel(newWorkItem, false);
 
             // The work item type is placed after a literal '$' in the path, so "Bug" becomes
             // "/_apis/wit/workitems/$Bug".
             var httpResponse = await PostAsync<WorkItemApiModel>(
                 $"{ConfigureBaseUrl(organizationName,projectName)}/_apis/wit/workitems/${type}",
-                payload: workItem, needAccessToken: true, parameters: new Dictionary<string, string>
+                payload: operations, needAccessToken: true, parameters: new Dictionary<string, string>
                 {
                     {"api-version", "5.1"}
                 }, contentType: "application/json-patch+json");
@@ -129,21 +129,21 @@ namespace LantaTix.Core.Services
         public async Task<IResponseData<WorkItemApiModel>> UpdateWorkItem(WorkItemFieldsApiModel newWorkItem,
             int workItemId, string organizationName, string projectName, IEnumerable<OperationApiModel> linksOperations = null)
         {
-            var workItem = WorkItemsMapper.ToOperationApiModel(newWorkItem, true);
+            var operations = WorkItemsMapper.ToOperationApiModel(newWorkItem, true);
 
             // A null or empty link list skips this step, leaving the patch with only the field
             // operations.
             if (linksOperations?.Count() > 0)
             {
                 var unparentingOperations = linksOperations.Where(UnparentedPredicate).ToList();
-                workItem.AddRange(unparentingOperations);
+                operations.AddRange(unparentingOperations);
             }
            
             var httpResponse = await PatchAsync<WorkItemApiModel>(
                 $"{ConfigureBaseUrl(organizationName,projectName)}" +
                 $"/_apis/wit/workitems" +
                 $"/{workItemId}",
-                payload: workItem, needAccessToken: true, parameters: new Dictionary<string, string>
+                payload: operations, needAccessToken: true, parameters: new Dictionary<string, string>
                 {
                     {"api-version", "5.1"}
                 });
@@ -156,7 +156,7 @@ namespace LantaTix.Core.Services
             // A link whose target URL ends in "-1" is dropped from the update, so only links to
             // real work items are sent; every other operation, including ones whose value is not a
             // link, is kept.
-            if (operationApiModel.Value is WorkItemLinkApiModel val && Path.GetFileName(val.WorkItemUrl) == "-1")
+            if (operationApiModel.Value is WorkItemLinkApiModel link && Path.GetFileName(link.WorkItemUrl) == "-1")
             {
                 return false;
             }

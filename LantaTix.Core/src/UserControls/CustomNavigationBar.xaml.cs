@@ -73,7 +73,7 @@ namespace LantaTix.Core.UserControls
 
         private void SetSafeAreaOnContentContainer()
         {
-            bool iPadIos13Check = (Xamarin.Forms.Device.RuntimePlatform == "iOS"  );
+            bool isIos = (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS  );
         }
     }
 }

@@ -319,11 +319,11 @@ namespace LantaTix.Core.ViewModels
 
             // Children are inserted directly after the parent in display order, so the flat list
             // reads as a tree.
-            var collapseRequestPosition = targetList.IndexOf(parentItem) + 1;
+            var insertPosition = targetList.IndexOf(parentItem) + 1;
 
             foreach (var child in parentItem.Children)
             {
-                targetList.Insert(collapseRequestPosition++, child);
+                targetList.Insert(insertPosition++, child);
             }
         }
 
@@ -336,12 +336,12 @@ namespace LantaTix.Core.ViewModels
         {
             var rangeToRemove = new List<BacklogItemUiModel>();
 
-            var expandRequestPosition = targetList.IndexOf(parentItem) + 1;
+            var firstDescendantPosition = targetList.IndexOf(parentItem) + 1;
 
             // Removes the rows after the parent while they are nested deeper than the parent,
             // which covers expanded grandchildren too, and stops at the next sibling or shallower
             // row.
-            for (var i = expandRequestPosition;
+            for (var i = firstDescendantPosition;
                 i < targetList.Count && targetList[i].LevelCounter > parentItem.LevelCounter;
                 i++)
             {
@@ -374,9 +374,9 @@ namespace LantaTix.Core.ViewModels
                 children.Last().IsLastInGruop = true;
                 children.LoadWorkItemIcons(_workItemsDataManager);
                 parentItem.Children = new ObservableCollection<BacklogItemUiModel>(
-                    children.Select(link => new BacklogItemUiModel
+                    children.Select(childWorkItem => new BacklogItemUiModel
                     {
-                        ParentWorkItem = link,
+                        ParentWorkItem = childWorkItem,
                         LevelCounter = parentItem.LevelCounter + 1
                     }));
             }

@@ -223,20 +223,20 @@ namespace LantaTix.Core.ViewModels
             var projectModel = Settings.CurrentProject;
             // A new item takes the type from the current filter. If the project has no matching
             // type, TypeModel and StateModel are null.
-            var project = projectModel.ProjectDetails.SupportedWorkItemsTypesModels.FirstOrDefault(v => v.Type == FilterModel.Type);
+            var typeModel = projectModel.ProjectDetails.SupportedWorkItemsTypesModels.FirstOrDefault(v => v.Type == FilterModel.Type);
 
             // A new item starts in the type's first Proposed state, with area and iteration set to
             // the project root path.
-            var fields = new WorkItemUiModel
+            var newWorkItem = new WorkItemUiModel
             {
-                TypeModel = project,
-                StateModel = project?.SupportedStates.FirstOrDefault(v => v.Category == WorkItemCategory.Proposed),
+                TypeModel = typeModel,
+                StateModel = typeModel?.SupportedStates.FirstOrDefault(v => v.Category == WorkItemCategory.Proposed),
                 AreaPath = projectModel.Name,
                 IterationPath = projectModel.Name,
                 Tags = new ObservableRangeCollection<string>()
             };
 
-            var navigationParameters = new NavigationParameters { { "WorkItemUiModel", fields } };
+            var navigationParameters = new NavigationParameters { { "WorkItemUiModel", newWorkItem } };
 
             await NavigationService.Navigate<NewWorkItemPageViewModel>(navigationParameters);
         }
@@ -328,11 +328,11 @@ namespace LantaTix.Core.ViewModels
                 // Replacing Items would otherwise move the carousel away from the column being
                 // viewed. Animation is off while the position is restored so the jump back is not
                 // animated.
-                var tempPos = CurrentPosition;
+                var savedPosition = CurrentPosition;
 
                 IsAnimationEnabled = false;
                 Items = new ObservableRangeCollection<BoardColumnModel>(response ?? new List<BoardColumnModel>());
-                CurrentPosition = tempPos;
+                CurrentPosition = savedPosition;
                 IsAnimationEnabled = true;
 
                 // Filtering runs after Items is replaced because the new columns start unfiltered;

@@ -80,7 +80,7 @@ namespace LantaTix.Core.ViewModels
                 // for "abc" rather than three; the results are handled on the UI thread.
                 _term.Throttle(TimeSpan.FromMilliseconds(300))
                      .ObserveOn(SynchronizationContext.Current)
-                     .Subscribe(async character =>
+                     .Subscribe(async term =>
                      {
                          if (!IsSearching)
                          {
@@ -93,7 +93,7 @@ namespace LantaTix.Core.ViewModels
                                                                                                              Settings.CurrentProject?.Name,
                                                                                                              new SearchOptionsModel
                                                                                                              {
-                                                                                                                 SearchText = character,
+                                                                                                                 SearchText = term,
                                                                                                                  SortBy = SortByOptions.Descending,
                                                                                                                  Skip = 0,
                                                                                                                  Top = 20
@@ -101,7 +101,7 @@ namespace LantaTix.Core.ViewModels
 
                          // The answer for a term that has since changed is dropped; the search for
                          // the newer term fills the list.
-                         if (character != Term)
+                         if (term != Term)
                          {
                              return;
                          }

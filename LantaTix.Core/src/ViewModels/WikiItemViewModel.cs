@@ -60,11 +60,11 @@ namespace LantaTix.Core.ViewModels
             {
                 if (parameters.TryGetValue(nameof(WikiItemUiModel), out WikiItemUiModel item))
                 {
-                    if (parameters.TryGetValue(nameof(String), out string s))
+                    if (parameters.TryGetValue(nameof(String), out string wikiIdentifier))
                     {
                         WikiItemUiModel = item;
                         var page = await _wikiDataManager.GetWikiPage(Settings.CurrentOrganization.OrganizationName,
-                            Settings.CurrentProject.Id, s, item.Path);
+                            Settings.CurrentProject.Id, wikiIdentifier, item.Path);
                         if (page != null)
                         {
                             if (!string.IsNullOrEmpty(page.Content))
@@ -72,7 +72,7 @@ namespace LantaTix.Core.ViewModels
                                 Content = page.Content;
                                 // Raw HTML in the page is shown as text, so a page cannot run script in the view.
                                 var pipeLine = new MarkdownPipelineBuilder().UseAdvancedExtensions().DisableHtml().Build();
-                                string test = "\r\n        <!DOCTYPE html>\r\n        <html>\r\n        <head>\r\n" +
+                                string html = "\r\n        <!DOCTYPE html>\r\n        <html>\r\n        <head>\r\n" +
                                               "        <style>\r\n" +
                                               "        head{\r\n" +
                                               "            font-family: Arial;\r\n" +
@@ -86,7 +86,7 @@ namespace LantaTix.Core.ViewModels
                                               "        <body>\r\n" +
                                               $"        {Markdig.Markdown.ToHtml(Content, pipeLine)}\r\n</body>\r\n" +
                                               $"</html>\r\n";
-                                PageSource = new HtmlWebViewSource {Html = test};
+                                PageSource = new HtmlWebViewSource {Html = html};
                             }
                             else
                             {

@@ -106,10 +106,10 @@ namespace LantaTix.Core.ViewModels
         private async Task WikiItemSelected(WikiItemUiModel selectedWikiItem)
         {
             IsLoading = true;
-            NavigationParameters page = new NavigationParameters();
-            page.Add(nameof(WikiItemUiModel), selectedWikiItem);
-            page.Add(nameof(String), _wikiIdentifier);
-            await NavigationService.Navigate<WikiItemViewModel>(page);
+            NavigationParameters parameters = new NavigationParameters();
+            parameters.Add(nameof(WikiItemUiModel), selectedWikiItem);
+            parameters.Add(nameof(String), _wikiIdentifier);
+            await NavigationService.Navigate<WikiItemViewModel>(parameters);
         }
         
         private async Task ShowOrHideWorkItem(WikiItemUiModel selectedWikiItem)

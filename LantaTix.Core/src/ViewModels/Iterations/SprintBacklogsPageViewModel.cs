@@ -220,14 +220,13 @@ namespace LantaTix.Core.ViewModels.Iterations
 
                 if (_filterModel.Iteration != null)
                 {
-                    var wi = await _iterationsDataManager.GetIterationWorkItems(Settings.CurrentOrganization.OrganizationName,
+                    var response = await _iterationsDataManager.GetIterationWorkItems(Settings.CurrentOrganization.OrganizationName,
                         Settings.CurrentProject.Name,
                         Settings.CurrentProject.ProjectDetails.DefaultTeamId,
                         _filterModel.Iteration.Id,
                         new WorkItemRevisionsFilterOptions { Expand = WorkItemExpandParameterEnum.All });
 
-                    var data = wi?.Data;
-                    Backlogs = new ObservableRangeCollection<WorkItemRelationUiModel>(data ?? new List<WorkItemRelationUiModel>());
+                    Backlogs = new ObservableRangeCollection<WorkItemRelationUiModel>(response?.Data ?? new List<WorkItemRelationUiModel>());
                     // The full and the filtered copies both start as the whole sprint; filtering
                     // always starts again from _inputBacklogs.
                     _inputBacklogs = new ObservableCollection<WorkItemRelationUiModel>(Backlogs);

@@ -58,13 +58,13 @@ namespace LantaTix.Core.ViewModels.Popups
                 // Types and assignees are derived only from the items the caller passes. Without
                 // them, no assignee list is set up here, so the Assignees lookups below depend on
                 // whatever the base class has already filled in.
-                if (parameters.TryGetValue("ObservableRangeCollection", out ObservableRangeCollection<BacklogItemUiModel> _inputBacklogItems))
+                if (parameters.TryGetValue("ObservableRangeCollection", out ObservableRangeCollection<BacklogItemUiModel> inputBacklogItems))
                 {
-                    IEnumerable<TeamMemberModel> availableAssigness = await _backlogsDataManager.GetAvailableUsers(_inputBacklogItems, Settings.CurrentOrganization.OrganizationName);
+                    IEnumerable<TeamMemberModel> availableAssigness = await _backlogsDataManager.GetAvailableUsers(inputBacklogItems, Settings.CurrentOrganization.OrganizationName);
 
                     SetupAssignees(availableAssigness);
 
-                    IEnumerable<WorkItemType> availableTypes = await _backlogsDataManager.GetAvailableTypes(_inputBacklogItems, Settings.CurrentOrganization.OrganizationName);
+                    IEnumerable<WorkItemType> availableTypes = await _backlogsDataManager.GetAvailableTypes(inputBacklogItems, Settings.CurrentOrganization.OrganizationName);
 
                     SetupWorkItemTypes(availableTypes);
 
@@ -167,7 +167,7 @@ namespace LantaTix.Core.ViewModels.Popups
                     return new List<string>();
                 }
 
-                IEnumerable<string> workItems = await _backlogsDataManager.GetAvailableIterations(backlogs, Settings.CurrentOrganization.OrganizationName);
+                IEnumerable<string> iterationPaths = await _backlogsDataManager.GetAvailableIterations(backlogs, Settings.CurrentOrganization.OrganizationName);
 
                 var _inputBacklogs = new ObservableRangeCollection<BacklogItemUiModel>(backlogs ?? new List<BacklogItemUiModel>());
 
@@ -181,7 +181,7 @@ namespace LantaTix.Core.ViewModels.Popups
 
                 foreach (var iteration in CurrentProjectAllIterations)
                 {
-                    if (workItems.Any(item => item == iteration.Path))
+                    if (iterationPaths.Any(item => item == iteration.Path))
                     {
                         iterationsName.Add(iteration.Name);
                     }

@@ -201,7 +201,7 @@ namespace LantaTix.Core.ViewModels.Popups
                 // depend on the other selected filters.
                 var boardColumns = await _boardsDataManager.GetBoardContent(Settings.CurrentOrganization.OrganizationName, Settings.CurrentProject.Name, Settings.CurrentProject.ProjectDetails.DefaultTeamId, FilterModel);
 
-                var items = new ObservableRangeCollection<BoardColumnModel>(boardColumns ?? new List<BoardColumnModel>());
+                var columns = new ObservableRangeCollection<BoardColumnModel>(boardColumns ?? new List<BoardColumnModel>());
 
                 if (firstCall)
                 {
@@ -209,7 +209,7 @@ namespace LantaTix.Core.ViewModels.Popups
                     CurrentProjectAllIterations = iterations.Data.OrderBy(item => item.FinishDate ?? DateTime.MinValue);
                 }
 
-                var boardWorkItems = items.SelectMany(x => x.AllWorkItems).ToList();
+                var boardWorkItems = columns.SelectMany(column => column.AllWorkItems).ToList();
 
                 foreach (var iteration in CurrentProjectAllIterations)
                 {

@@ -80,13 +80,13 @@ namespace LantaTix.Core.ViewModels.Popups
                 // replaced by entries from the new lists.
                 var initIterationId = string.Empty;
                 var initAssigneeId = string.Empty;
-                var noneAssigneeDisplayName = string.Empty;
+                var initAssigneeDisplayName = string.Empty;
 
                 if (parameters.TryGetValue(ConstantHelper.FilterModelNavigationConstant, out IterationFilterUiModel filterModel))
                 {
                     initIterationId = filterModel.Iteration?.Id;
                     initAssigneeId = filterModel.Assignee?.Id;
-                    noneAssigneeDisplayName = filterModel.Assignee?.DisplayName;
+                    initAssigneeDisplayName = filterModel.Assignee?.DisplayName;
                     FilterModel = filterModel;
                 }
 
@@ -121,7 +121,7 @@ namespace LantaTix.Core.ViewModels.Popups
                 }
 
                 // An empty display name means no assignee was chosen.
-                if (string.IsNullOrWhiteSpace(noneAssigneeDisplayName))
+                if (string.IsNullOrWhiteSpace(initAssigneeDisplayName))
                 {
                     FilterModel.Assignee = null;
                     // Assignees[0] is the blank entry inserted by SetupAssignees.
@@ -186,7 +186,7 @@ namespace LantaTix.Core.ViewModels.Popups
                     return;
                 }
 
-                var items = await MakeRequest(_iterationsDataManager
+                var response = await MakeRequest(_iterationsDataManager
                                               .GetIterationWorkItems(Settings.CurrentOrganization.OrganizationName,
                                                                      Settings.CurrentProject.Name,
                                                                      Settings.CurrentProject.ProjectDetails.DefaultTeamId,
@@ -195,12 +195,12 @@ namespace LantaTix.Core.ViewModels.Popups
                                              , true);
 
                 // With no data, the old choices remain, but the selections below are still reset.
-                var itemsList = items.Data?.ToList();
+                var workItems = response.Data?.ToList();
 
-                if (itemsList != null)
+                if (workItems != null)
                 {
-                    SetupAssignees(_iterationsDataManager.GetAvailableAssignees(itemsList));
-                    SetupWorkItemTypes(_iterationsDataManager.GetAvailableWorkItemTypes(itemsList));
+                    SetupAssignees(_iterationsDataManager.GetAvailableAssignees(workItems));
+                    SetupWorkItemTypes(_iterationsDataManager.GetAvailableWorkItemTypes(workItems));
                 }
 
                 // Selects the blank entry at index 0.

@@ -114,7 +114,7 @@ namespace LantaTix.Core.ViewModels.Popups
         void ExecuteReloadAvailableWorkItemStatesCommand()
         {
             // Captured before the list is rebuilt, so the choice survives the rebuild.
-            var applyFilter = FilterModel.WorkItemState;
+            var selectedState = FilterModel.WorkItemState;
 
             // A new collection is assigned rather than cleared, so bindings get a single property
             // change for the whole list.
@@ -134,14 +134,14 @@ namespace LantaTix.Core.ViewModels.Popups
 
             // A state that is no longer in the list falls back to All, so the selection never
             // points at a missing option.
-            if (!FilterOptions.Contains(applyFilter))
-                applyFilter = WorkItemState.All;
+            if (!FilterOptions.Contains(selectedState))
+                selectedState = WorkItemState.All;
 
             // Setting two other values first guarantees the final assignment is a real change,
-            // even when applyFilter equals the old value, so the picker rebinds to the new list.
+            // even when selectedState equals the old value, so the picker rebinds to the new list.
             FilterModel.WorkItemState = WorkItemState.All;
             FilterModel.WorkItemState = WorkItemState.ToDo;
-            FilterModel.WorkItemState = applyFilter;
+            FilterModel.WorkItemState = selectedState;
         }
     }
 }
