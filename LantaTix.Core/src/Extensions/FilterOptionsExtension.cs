@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using LantaTix.Base.Helpers.Costants;
 using LantaTix.Base.Models.ApiModels.Enums;
 using LantaTix.Base.Models.ApiModels.FilterModels;
 
@@ -105,11 +106,11 @@ public static class FilterOptionsExtension
     {
         return commentExpandParameterEnum switch
         {
-            CommentExpandParameterEnum.All => "all",
-            CommentExpandParameterEnum.Mentions => "mentions",
-            CommentExpandParameterEnum.Reactions => "reactions",
-            CommentExpandParameterEnum.RenderedText => "renderedText",
-            CommentExpandParameterEnum.RenderedTextOnly => "renderedTextOnly",
+            CommentExpandParameterEnum.All => ApiStringConstants.CommentExpandParameterAll,
+            CommentExpandParameterEnum.Mentions => ApiStringConstants.CommentExpandParameterMentions,
+            CommentExpandParameterEnum.Reactions => ApiStringConstants.CommentExpandParameterReactions,
+            CommentExpandParameterEnum.RenderedText => ApiStringConstants.CommentExpandParameterRenderedText,
+            CommentExpandParameterEnum.RenderedTextOnly => ApiStringConstants.CommentExpandParameterRenderedTextOnly,
             _ => string.Empty
         };
     }

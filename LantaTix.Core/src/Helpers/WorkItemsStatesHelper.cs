@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Acr.UserDialogs;
 using LantaTix.Base.Helpers;
+using LantaTix.Base.Models.ApiModels.Enums;
 using LantaTix.Base.Models.UiModels.Enums;
 using LantaTix.Core.Resources;
 
@@ -74,13 +75,13 @@ public static class WorkItemsStatesHelper
             case ProjectProcessType.Scrum:
                 switch (bugsBehavior)
                 {
-                    case "asRequirements":
+                    case TeamConfigurationBugs.BugsWithRequirements:
                         bannedWorkItems = BannedTaskboardColumnItemsHelper.ScrumBugsWithRequirements;
                         break;
-                    case "asTasks":
+                    case TeamConfigurationBugs.BugsWithTasks:
                         bannedWorkItems = BannedTaskboardColumnItemsHelper.ScrumBugsWithTasks;
                         break;
-                    case "off":
+                    case TeamConfigurationBugs.BugsAreNotManaged:
                         bannedWorkItems = BannedTaskboardColumnItemsHelper.ScrumBugsAreNotManaged;
                         break;
                 }
@@ -89,13 +90,13 @@ public static class WorkItemsStatesHelper
             case ProjectProcessType.Agile:
                 switch (bugsBehavior)
                 {
-                    case "asRequirements":
+                    case TeamConfigurationBugs.BugsWithRequirements:
                         bannedWorkItems = BannedTaskboardColumnItemsHelper.AgileBugsWithRequirements;
                         break;
-                    case "asTasks":
+                    case TeamConfigurationBugs.BugsWithTasks:
                         bannedWorkItems = BannedTaskboardColumnItemsHelper.AgileBugsWithTasks;
                         break;
-                    case "off":
+                    case TeamConfigurationBugs.BugsAreNotManaged:
                         bannedWorkItems = BannedTaskboardColumnItemsHelper.AgileBugsAreNotManaged;
                         break;
                 }
@@ -104,13 +105,13 @@ public static class WorkItemsStatesHelper
             case ProjectProcessType.Cmmi:
                 switch (bugsBehavior)
                 {
-                    case "asRequirements":
+                    case TeamConfigurationBugs.BugsWithRequirements:
                         bannedWorkItems = BannedTaskboardColumnItemsHelper.CMMIBugsWithRequirements;
                         break;
-                    case "asTasks":
+                    case TeamConfigurationBugs.BugsWithTasks:
                         bannedWorkItems = BannedTaskboardColumnItemsHelper.CMMIBugsWithTasks;
                         break;
-                    case "off":
+                    case TeamConfigurationBugs.BugsAreNotManaged:
                         bannedWorkItems = BannedTaskboardColumnItemsHelper.CMMIBugsAreNotManaged;
                         break;
                 }

@@ -101,13 +101,13 @@ namespace LantaTix.Core.Managers
                     // Bugs shown as requirements or hidden leave only task states; when bugs are
                     // shown as tasks, their states become columns too. Any other BugsBehavior
                     // value leaves the list empty, so every column list comes back empty.
-                    if (Settings.TeamSettings.BugsBehavior == "asRequirements" || Settings.TeamSettings.BugsBehavior == "off")
+                    if (Settings.TeamSettings.BugsBehavior == TeamConfigurationBugs.BugsWithRequirements || Settings.TeamSettings.BugsBehavior == TeamConfigurationBugs.BugsAreNotManaged)
                     {
                         columns.Add(new BoardColumnApiModel {Name = "To Do"});
                         columns.Add(new BoardColumnApiModel {Name = "In Progress"});
                         columns.Add(new BoardColumnApiModel {Name = "Done"});
                     }
-                    else if (Settings.TeamSettings.BugsBehavior == "asTasks")
+                    else if (Settings.TeamSettings.BugsBehavior == TeamConfigurationBugs.BugsWithTasks)
                     {
                         columns.Add(new BoardColumnApiModel {Name = "To Do"});
                         columns.Add(new BoardColumnApiModel {Name = "New"});
@@ -124,13 +124,13 @@ namespace LantaTix.Core.Managers
                     columns.Add(new BoardColumnApiModel {Name = "Closed"});
                     break;
                 case ProjectProcessType.Agile:
-                    if (Settings.TeamSettings.BugsBehavior == "asRequirements" || Settings.TeamSettings.BugsBehavior == "off")
+                    if (Settings.TeamSettings.BugsBehavior == TeamConfigurationBugs.BugsWithRequirements || Settings.TeamSettings.BugsBehavior == TeamConfigurationBugs.BugsAreNotManaged)
                     {
                         columns.Add(new BoardColumnApiModel {Name = "New"});
                         columns.Add(new BoardColumnApiModel {Name = "Active"});
                         columns.Add(new BoardColumnApiModel {Name = "Closed"});
                     }
-                    else if (Settings.TeamSettings.BugsBehavior == "asTasks")
+                    else if (Settings.TeamSettings.BugsBehavior == TeamConfigurationBugs.BugsWithTasks)
                     {
                         columns.Add(new BoardColumnApiModel {Name = "New"});
                         columns.Add(new BoardColumnApiModel {Name = "Active"});
@@ -201,14 +201,12 @@ namespace LantaTix.Core.Managers
             if (inputItems == null)
                 return new List<TaskboardItemUiModel>();
 
-            var result = inputItems
+            return inputItems
                 .Select(relation => new TaskboardItemUiModel
                 {
                     ParentWorkItem = relation.Parent,
                     Columns = new ObservableCollection<BoardColumnModel>(GroupByColumns(relation.Children, availableColumns))
                 }).ToList();
-
-            return result;
         }
 
         private IEnumerable<BoardColumnModel> GroupByColumns(IEnumerable<WorkItemUiModel> workItems, IEnumerable<BoardColumnApiModel> availableColumns)
@@ -291,9 +289,8 @@ namespace LantaTix.Core.Managers
 
             if (result.Success)
             {
-                IResponseData response = await _taskboardApiService.MoveWorkItem(organizationName, projectName,
+                return await _taskboardApiService.MoveWorkItem(organizationName, projectName,
                     teamId, iterationId, workItem.Id, newColumnInfo.ColumnName);
-                return response;
             }
 
             // A failed update shows the service message to the user and returns Failed instead of

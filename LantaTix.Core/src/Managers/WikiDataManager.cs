@@ -62,9 +62,7 @@ namespace LantaTix.Core.Managers
         {
             var response = await _wikiApiService.GetSinglePage(organizationName, project, wikiIdentifier, path);
 
-            var wikiPage = WikiPagesMapper.ToWikiItemUiModel(response.Data);
-
-            return wikiPage;
+            return WikiPagesMapper.ToWikiItemUiModel(response.Data);
         }
 
         #endregion

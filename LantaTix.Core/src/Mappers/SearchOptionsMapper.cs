@@ -13,8 +13,8 @@ namespace LantaTix.Core.Mappers
 		public static SearchOptionsApiModel ToSearchOptionsApiModel(this SearchOptionsModel uiModel)
 		{
 			var projectName = CurrentProject?.Name;
-			// Any non-default SortById sorts ascending; the default sorts descending.
-			var sortOrder = uiModel.SortById != default(SortById) ? "ASC" : "DESC";
+			// Any SortById but Descending sorts ascending.
+			var sortOrder = uiModel.SortById != SortById.Descending ? "ASC" : "DESC";
 			var orderBy = new OrderBy
 			{
 				Field = EnumsMapper.SortByOptionToField(uiModel.SortBy),
@@ -44,7 +44,7 @@ namespace LantaTix.Core.Mappers
 					});
 			}
 
-			var searchOptions = new SearchOptionsApiModel
+			return new SearchOptionsApiModel
 			{
 				SearchText = string.IsNullOrEmpty(uiModel.SearchText) ? projectName : uiModel.SearchText,
 				Top = uiModel.Top,
@@ -53,8 +53,6 @@ namespace LantaTix.Core.Mappers
 				Filters = filters,
 				IncludeFacets = false
 			};
-
-			return searchOptions;
 		}
 	}
 }

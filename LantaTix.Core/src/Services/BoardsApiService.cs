@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using LantaTix.Base.Contracts.Services;
+using LantaTix.Base.Helpers.Costants;
 using LantaTix.Base.Models.ApiModels;
 using LantaTix.Base.Models.ApiModels.Responses;
 using LantaTix.Base.Models.UiModels;
@@ -99,7 +100,7 @@ namespace LantaTix.Core.Services
         /// The backlog defaults to the requirement category; other backlog levels must be passed by
         /// their category name.
         /// </summary>
-        public async Task<IResponseData<BacklogWorkItemsApiModel>> GetBoardWorkItems(string organization, string project, string team, string backlog = "Microsoft.RequirementCategory")
+        public async Task<IResponseData<BacklogWorkItemsApiModel>> GetBoardWorkItems(string organization, string project, string team, string backlog = WorkItemBacklogCategoryKeys.Requirement)
         {
             var urlParams = new Dictionary<string, string>
             {

@@ -140,11 +140,11 @@ namespace LantaTix.Core.Services
             if (await Ping())
             {
                 // Connected pings again after 20 seconds; a failure retries after 5 seconds.
-                UpdateStatus(ConnectionStatusEnum.Connected, 20, startTimer);
+                UpdateStatus(ConnectionStatusEnum.Connected, ConstantHelper.PingDelayIfInternet, startTimer);
             }
             else
             {
-                UpdateStatus(ConnectionStatusEnum.Disconnected, 5, startTimer);
+                UpdateStatus(ConnectionStatusEnum.Disconnected, ConstantHelper.PingDelayIfNoInternet, startTimer);
             }
         }
 
@@ -186,7 +186,7 @@ namespace LantaTix.Core.Services
 
         private async Task<bool> MakeRequestAsync()
         {
-            using (HttpClient client = new HttpClient() { Timeout = TimeSpan.FromSeconds(5) })
+            using (HttpClient client = new HttpClient() { Timeout = TimeSpan.FromSeconds(ConstantHelper.PingTimeout) })
             {
                 HttpResponseMessage response = null;
 
@@ -215,10 +215,10 @@ namespace LantaTix.Core.Services
         private async Task<bool> PingAndroid()
         {
             // The client is disposed once the wait ends, whether or not the request has finished.
-            var client = new HttpClient() { Timeout = TimeSpan.FromSeconds(5) };
+            var client = new HttpClient() { Timeout = TimeSpan.FromSeconds(ConstantHelper.PingTimeout) };
             var tokenSource = new CancellationTokenSource();
 
-            tokenSource.CancelAfter(TimeSpan.FromSeconds(5));
+            tokenSource.CancelAfter(TimeSpan.FromSeconds(ConstantHelper.PingTimeout));
             var completionSource = new TaskCompletionSource<object>();
             tokenSource.Token.Register(() => completionSource.TrySetCanceled());
 

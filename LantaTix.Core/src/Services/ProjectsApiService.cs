@@ -30,8 +30,7 @@ namespace LantaTix.Core.Services
             // The project is addressed by projectId; note that the parameter order here is id
             // first, organization second, unlike GetProjectDescriptor.
             var response = await GetAsync<ProjectApiModel>($"https://dev.azure.com/{organizationName}/_apis/projects/{projectId}", queryStringParams);
-            var result = response.ToResponseData();
-            return result;
+            return response.ToResponseData();
         }
 
         /// <summary>
@@ -43,8 +42,7 @@ namespace LantaTix.Core.Services
             // Graph descriptors are served from the vssps host, not dev.azure.com, and this call
             // passes no query string, so no api-version is sent.
             var response = await GetAsync<SingleValueApiModel<string>>($"https://vssps.dev.azure.com/{organizationName}/_apis/graph/descriptors/{projectId}");
-            var result = response.ToResponseData();
-            return result;
+            return response.ToResponseData();
         }
 
         public async Task<IResponseData<ProjectProcessTypeApiModel>> GetProjectProcessType(string processTypeId, string organizationName)
@@ -55,8 +53,7 @@ namespace LantaTix.Core.Services
             };
 
             var response = await GetAsync<ProjectProcessTypeApiModel>($"https://dev.azure.com/{organizationName}/_apis/work/processes/{processTypeId}", queryStringParams);
-            var result = response.ToResponseData();
-            return result;
+            return response.ToResponseData();
         }
 
         /// <summary>
@@ -71,8 +68,7 @@ namespace LantaTix.Core.Services
                 { "api-version", "5.1-preview.1" }
             };
             var response = await GetAsync<ItemsContainerApiModel<NameValueApiModel>>($"https://dev.azure.com/{organizationName}/_apis/projects/{projectId}/properties", queryStringParams);
-            var result = response.ToResponseData();
-            return result;
+            return response.ToResponseData();
         }
 
         /// <summary>
@@ -87,8 +83,7 @@ namespace LantaTix.Core.Services
             };
 
             var response = await GetAsync<ItemsContainerApiModel<ProjectApiModel>>($"https://dev.azure.com/{organizationName}/_apis/projects", queryStringParams);
-            var result = response.ToResponseData();
-            return result;
+            return response.ToResponseData();
         }
     }
 }

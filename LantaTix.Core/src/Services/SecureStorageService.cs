@@ -22,8 +22,7 @@ namespace LantaTix.Core.Services
             // callers cannot tell a failure from an empty stored value.
             try
             {
-                var value = await SecureStorage.GetAsync(key);
-                return value;
+                return await SecureStorage.GetAsync(key);
             }
             catch (Exception ex)
             {

@@ -1,4 +1,5 @@
 using LantaTix.Base.Contracts.Services;
+using LantaTix.Base.Helpers;
 using LantaTix.Base.Models.ApiModels;
 using LantaTix.Base.Models.ApiModels.Responses;
 using LantaTix.Base.Models.ApiModels.WorkItems;
@@ -37,8 +38,7 @@ namespace LantaTix.Core.Services
             // Team id sits in the path between project and the _apis segment; the request fails if
             // teamId does not belong to the project.
             var response = await GetAsync<TaskboardColumnsContainerApiModel>($"https://dev.azure.com/{organizationName}/{projectName}/{teamId}/_apis/work/taskboardcolumns", queryStringParams);
-            var result = response.ToResponseData();
-            return result;
+            return response.ToResponseData();
         }
 
         /// <summary>
@@ -59,8 +59,7 @@ namespace LantaTix.Core.Services
             // The iteration id is the final path segment, so only work items from that one
             // iteration are returned.
             var response = await GetAsync<ItemsContainerApiModel<TaskboardWorkItemInfoApiModel>>($"https://dev.azure.com/{organizationName}/{projectName}/{teamId}/_apis/work/taskboardworkitems/{iterationId}", queryStringParams);
-            var result = response.ToResponseData();
-            return result;
+            return response.ToResponseData();
         }
 
         /// <summary>
@@ -92,9 +91,8 @@ namespace LantaTix.Core.Services
                 $"https://dev.azure.com/{organizationName}/{projectName}/{teamId}/_apis/work/taskboardworkitems/{iterationId}/{workItemId}",
                 taskboardWorkItemApiModel,
                 queryStringParams: queryStringParams,
-                mediaType: "application/json");
-            var result = response.ToResponseData();
-            return result;
+                mediaType: ConstantHelper.ApplicationJson);
+            return response.ToResponseData();
         }
     }
 }

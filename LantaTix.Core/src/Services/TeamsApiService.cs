@@ -30,8 +30,7 @@ namespace LantaTix.Core.Services
             };
 
             var response = await GetAsync<ItemsContainerApiModel<TeamMemberApiModel>>($"https://vssps.dev.azure.com/{organizationName}/_apis/graph/users", queryStringParams);
-            var result = response.ToResponseData();
-            return result;
+            return response.ToResponseData();
         }
 
         public async Task<TeamSettingsApiModel> GetTeamSettings(string organizationName, string project, string team)

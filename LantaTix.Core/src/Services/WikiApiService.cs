@@ -27,8 +27,7 @@ namespace LantaTix.Core.Services
             };
             var url = $"https://dev.azure.com/{organization}/{project}/_apis/wiki/wikis";
             var response = await GetAsync<ItemsContainerApiModel<WikiV2ApiModel>>(url, queryStringParams);
-            var result = response.ToResponseData();
-            return result;
+            return response.ToResponseData();
         }
 
         public async Task<IResponseData<WikiPageApiModel>> GetPages(string organization, string project, string wikiIdentifier)
@@ -44,9 +43,7 @@ namespace LantaTix.Core.Services
             };
             var url = $"https://dev.azure.com/{organization}/{project}/_apis/wiki/wikis/{wikiIdentifier}/pages";
             var response = await GetAsync<WikiPageApiModel>(url, queryStringParams);
-            var result = response.ToResponseData();
-            
-            return result;
+            return response.ToResponseData();
         }
 
         public async Task<IResponseData<WikiPageApiModel>> GetSinglePage(string organization, string project, string wikiIdentifier, string path)
@@ -63,9 +60,7 @@ namespace LantaTix.Core.Services
             };
             var url = $"https://dev.azure.com/{organization}/{project}/_apis/wiki/wikis/{wikiIdentifier}/pages";
             var response = await GetAsync<WikiPageApiModel>(url, queryStringParams);
-            var result = response.ToResponseData();
-
-            return result;
+            return response.ToResponseData();
         }
 
         public WikiApiService(ITokenService tokenService) : base(tokenService)

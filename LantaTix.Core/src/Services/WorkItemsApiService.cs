@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using LantaTix.Base.Contracts.Services;
+using LantaTix.Base.Helpers;
+using LantaTix.Base.Helpers.Costants;
 using LantaTix.Base.Models.ApiModels;
 using LantaTix.Base.Models.ApiModels.FilterModels;
 using LantaTix.Base.Models.ApiModels.Responses;
@@ -32,7 +34,7 @@ namespace LantaTix.Core.Services
                 payload: operations, needAccessToken: true, parameters: new Dictionary<string, string>
                 {
                     {"api-version", "5.1"}
-                }, contentType: "application/json-patch+json");
+                }, contentType: ConstantHelper.ApplicationJsonPatchJson);
 
             return httpResponse.ToResponseData();
         }
@@ -60,7 +62,7 @@ namespace LantaTix.Core.Services
                 $"workitemsearchresults", payload: searchOptions, true, new Dictionary<string, string>
                 {
                     { "api-version", "5.1-preview.1" }
-                }, contentType: "application/json");
+                }, contentType: ConstantHelper.ApplicationJson);
 
             return httpResponse.ToResponseData();
         }
@@ -121,7 +123,7 @@ namespace LantaTix.Core.Services
                     payload: queryContainer, needAccessToken: true, parameters: new Dictionary<string, string>
                     {
                         {"api-version", "5.1"}
-                    }, contentType: "application/json");
+                    }, contentType: ConstantHelper.ApplicationJson);
 
             return httpResponse.ToResponseData();
         }
@@ -208,7 +210,7 @@ namespace LantaTix.Core.Services
                     // The path addresses the relation by its position in the item's relations
                     // list, for example index 2 becomes "/relations/2".
                     Operation = "remove",
-                    Path = $"{"/relations"}/{linkIndex}",
+                    Path = $"{ApiStringConstants.RelationOperationPath}/{linkIndex}",
                     Value = null
                 }
             };

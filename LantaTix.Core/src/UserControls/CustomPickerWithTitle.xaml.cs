@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using LantaTix.Base.Events;
+using LantaTix.Base.Helpers;
 using LantaTix.Base.Models.UiModels.EventModels;
 using LantaTix.Core.UserControls.Common;
 using Prism;
@@ -125,7 +126,7 @@ namespace LantaTix.Core.UserControls
             // The filter means only messages whose Message is "OpenMenu" reach the handler.
             // Passing false keeps a weak reference, so the subscription does not keep this control
             // alive. The handler runs on whichever thread publishes.
-            MessageSentEvent.Subscribe(OnMessageReceived, ThreadOption.PublisherThread, false, model => model.Message == "OpenMenu");
+            MessageSentEvent.Subscribe(OnMessageReceived, ThreadOption.PublisherThread, false, model => model.Message == ConstantHelper.OpenMenu);
         }
 
         void OnMessageReceived(MessageModel obj)

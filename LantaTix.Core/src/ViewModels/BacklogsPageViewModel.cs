@@ -180,7 +180,7 @@ namespace LantaTix.Core.ViewModels
 
                 // A filter model returned from the filter popup is cloned before it is applied.
                 // Without a returned filter, the list loads only when nothing has been loaded yet.
-                if (parameters.TryGetValue("FilterModelNavigationConstatn",
+                if (parameters.TryGetValue(ConstantHelper.FilterModelNavigationConstant,
                     out BoardFilterOptionsModel filterModel))
                 {
                     await ApplyFilters((BoardFilterOptionsModel) filterModel.Clone());
@@ -255,8 +255,7 @@ namespace LantaTix.Core.ViewModels
             {
                 // The backlog category comes from the filter model, so the category change in
                 // ApplyFilters must happen before this call.
-                var data = (await MakeRequest(_backlogsDataManager.GetBacklogsItems(Settings.CurrentOrganization.OrganizationName, Settings.CurrentProject.Name, Settings.CurrentProject.ProjectDetails.DefaultTeamId, FilterModel.BacklogCategory.BacklogCategoryToBacklogCategoryKey()), true)).Data?.Select(backlogItem => new BacklogItemUiModel {ParentWorkItem = backlogItem});
-                return data;
+                return (await MakeRequest(_backlogsDataManager.GetBacklogsItems(Settings.CurrentOrganization.OrganizationName, Settings.CurrentProject.Name, Settings.CurrentProject.ProjectDetails.DefaultTeamId, FilterModel.BacklogCategory.BacklogCategoryToBacklogCategoryKey()), true)).Data?.Select(backlogItem => new BacklogItemUiModel {ParentWorkItem = backlogItem});
             }
             catch (Exception e)
             {
@@ -420,7 +419,7 @@ namespace LantaTix.Core.ViewModels
         /// <param name="selectedWorkItem">Selected Work Item.</param>
         private async Task BacklogItemSelected(BacklogItemUiModel selectedWorkItem)
         {
-            await NavigationService.Navigate<NewWorkItemPageViewModel>(parameters: new NavigationParameters { { "WorkItemUiModel", selectedWorkItem.ParentWorkItem } });
+            await NavigationService.Navigate<NewWorkItemPageViewModel>(parameters: new NavigationParameters { { ConstantHelper.WorkItemUiModel, selectedWorkItem.ParentWorkItem } });
         }
 
         private async Task ExecuteTermSearch(string term)
@@ -486,7 +485,7 @@ namespace LantaTix.Core.ViewModels
             await NavigationService.Navigate<BacklogsFilterPopupViewModel>(parameters: new NavigationParameters
             {
                 {
-                    "FilterModelNavigationConstatn", FilterModel.Clone()
+                    ConstantHelper.FilterModelNavigationConstant, FilterModel.Clone()
                 },
                 {
                     "ObservableRangeCollection",

@@ -236,7 +236,7 @@ namespace LantaTix.Core.ViewModels
                 Tags = new ObservableRangeCollection<string>()
             };
 
-            var navigationParameters = new NavigationParameters { { "WorkItemUiModel", newWorkItem } };
+            var navigationParameters = new NavigationParameters { { ConstantHelper.WorkItemUiModel, newWorkItem } };
 
             await NavigationService.Navigate<NewWorkItemPageViewModel>(navigationParameters);
         }
@@ -250,7 +250,7 @@ namespace LantaTix.Core.ViewModels
 
             // A clone is passed so edits on the detail page don't change the board's copy before
             // it is saved.
-            var navigationParameters = new NavigationParameters { { "WorkItemUiModel", workItem.Clone() } };
+            var navigationParameters = new NavigationParameters { { ConstantHelper.WorkItemUiModel, workItem.Clone() } };
 
             await NavigationService.Navigate<NewWorkItemPageViewModel>(navigationParameters);
         }

@@ -56,7 +56,7 @@ namespace LantaTix.Core.ViewModels
             // each starting its own handler.
             SendFeedback = new SerialCommand(Send);
             // Start with no rating, matching the value restored after a successful send.
-            StarValue = -1;
+            StarValue = ConstantHelper.DefaultRateBarValue;
             
         }
 
@@ -107,7 +107,7 @@ namespace LantaTix.Core.ViewModels
                 {
                     HttpResponse response;
                     // The unrated value -1 is mapped to 0 before sending.
-                    if (StarValue == -1)
+                    if (StarValue == ConstantHelper.DefaultRateBarValue)
                     {
                         response = await _feedbackApiService.SendFeedback(TextValue, 0);
                     }
@@ -122,7 +122,7 @@ namespace LantaTix.Core.ViewModels
                         UserDialogs.Toast(BaseStringResources.MessageSentSuccessfully);
                         TextValue = string.Empty;
                         // Reset both fields together so the next message starts unrated.
-                        StarValue = -1;
+                        StarValue = ConstantHelper.DefaultRateBarValue;
                     }
                 }
                 catch (FeatureNotSupportedException)

@@ -77,12 +77,11 @@ namespace LantaTix.Core.ViewModels
                     if (Settings.CurrentProject?.Id != value.Id)
                     {
                         Settings.CurrentProject = value;
-                        // Pages listening for MessageSentEvent match on the text "ReloadData", so
-                        // it must stay in step with the subscribers.
+                        // Pages listening for MessageSentEvent match on the text "ReloadData".
                         _eventAggregator.GetEvent<MessageSentEvent>().Publish(new MessageModel
                         {
                             Source = value,
-                            Message = "ReloadData"
+                            Message = ConstantHelper.ReloadData
                         });
                     }
                     

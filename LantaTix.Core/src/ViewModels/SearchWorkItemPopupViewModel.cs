@@ -137,7 +137,7 @@ namespace LantaTix.Core.ViewModels
                 return;
             }
 
-            await NavigationService.GoBackAsync(new NavigationParameters { { "SearchedWorkItemNavigationParameter", selectedWorkItem } });
+            await NavigationService.GoBackAsync(new NavigationParameters { { ConstantHelper.SearchedWorkItemNavigationParameter, selectedWorkItem } });
         }
 
         private async void LoadMoreWorkItems()

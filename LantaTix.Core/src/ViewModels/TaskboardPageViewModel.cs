@@ -168,7 +168,7 @@ namespace LantaTix.Core.ViewModels
             if (workItem == null || IsLoading)
                 return;
 
-            await NavigationService.Navigate<NewWorkItemPageViewModel>(new NavigationParameters { { "WorkItemUiModel", workItem.Clone() } });
+            await NavigationService.Navigate<NewWorkItemPageViewModel>(new NavigationParameters { { ConstantHelper.WorkItemUiModel, workItem.Clone() } });
         }
 
         #endregion

@@ -27,7 +27,7 @@ namespace LantaTix.Core.Views
             // Weak subscription (false), so it does not keep this page alive. Only messages whose
             // text is exactly "OpenMenu" get through, and the handler runs on the publisher's
             // thread.
-            MessageSentEvent.Subscribe(OnMessageReceived, ThreadOption.PublisherThread, false, model => model.Message == "OpenMenu");
+            MessageSentEvent.Subscribe(OnMessageReceived, ThreadOption.PublisherThread, false, model => model.Message == Base.Helpers.ConstantHelper.OpenMenu);
 
             // A swipe cannot open or close the menu.
             IsGestureEnabled = false;

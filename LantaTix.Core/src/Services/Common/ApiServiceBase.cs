@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using LantaTix.Base;
 using LantaTix.Base.Contracts.Services;
 using LantaTix.Base.Extensions;
+using LantaTix.Base.Helpers;
 using LantaTix.Base.Models.ApiModels.Responses;
 using LantaTix.Base.Models.UiModels;
 using LantaTix.Base.Services;
@@ -51,7 +52,7 @@ namespace LantaTix.Core.Services.Common
         }
 
         protected override async Task<HttpResponse> MakeRequest(HttpMethodEnum method, string url,
-            Dictionary<string, string> parameters, object payload, CancellationToken token, bool needAccessToken, Type httpContent, string contentType = "application/json")
+            Dictionary<string, string> parameters, object payload, CancellationToken token, bool needAccessToken, Type httpContent, string contentType = ConstantHelper.ApplicationJson)
         {
             // A failed pre-check returns a response holding that code without calling the server.
             var preCheckResult = await PreCheck(needAccessToken);
@@ -74,7 +75,7 @@ namespace LantaTix.Core.Services.Common
         }
 
         protected override async Task<HttpResponse<T>> MakeRequest<T>(HttpMethodEnum method, string url,
-                    Dictionary<string, string> parameters, object payload, CancellationToken token, bool needAccessToken, Type httpContent, string contentType = "application/json")
+                    Dictionary<string, string> parameters, object payload, CancellationToken token, bool needAccessToken, Type httpContent, string contentType = ConstantHelper.ApplicationJson)
         {
             var preCheckResult = await PreCheck(needAccessToken);
 

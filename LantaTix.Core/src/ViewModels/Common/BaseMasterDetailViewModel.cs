@@ -87,7 +87,7 @@ namespace LantaTix.Core.ViewModels.Common
                 _eventAggregator.GetEvent<MessageSentEvent>().Publish(new MessageModel
                 {
                     Source = this,
-                    Message = "OpenMenu",
+                    Message = ConstantHelper.OpenMenu,
                 });
             }));
         #endregion
@@ -123,7 +123,7 @@ namespace LantaTix.Core.ViewModels.Common
                 // adding duplicate subscriptions, and OnNavigatedFrom removes the subscription
                 // again.
                 MessageSentEvent.Subscribe(OnMessageReceived, ThreadOption.PublisherThread, false,
-                    model => model.Message == "ReloadData");
+                    model => model.Message == ConstantHelper.ReloadData);
                 _isSubscribedToMessageSentEvent = true;
             }
 

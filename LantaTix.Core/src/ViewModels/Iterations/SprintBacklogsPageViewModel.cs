@@ -119,7 +119,7 @@ namespace LantaTix.Core.ViewModels.Iterations
                 if (string.IsNullOrEmpty(_filterModel.Iteration?.Id))
                     await ReloadBacklogs();
 
-                if (parameters.TryGetValue<IterationFilterUiModel>("FilterModelNavigationConstatn", out var filter))
+                if (parameters.TryGetValue<IterationFilterUiModel>(ConstantHelper.FilterModelNavigationConstant, out var filter))
                     await ApplyFilters(filter);
 
                 // Searches run 300 ms after typing stops, so a burst of keystrokes gives one
@@ -351,10 +351,10 @@ namespace LantaTix.Core.ViewModels.Iterations
         {
             await NavigationService.Navigate<SprintBacklogsFilterPopupViewModel>(new NavigationParameters
             {
-                {"FilterModelNavigationConstatn", _filterModel.Clone()},
-                {"IterationsLisNavigationConstant", _iterations},
-                {"AvailableAssigneesListNavigationConstant", _iterationsDataManager.GetAvailableAssignees(_inputBacklogs)},
-                {"WorkItemTypesNavigationConstant", _iterationsDataManager.GetAvailableWorkItemTypes(_inputBacklogs)}
+                {ConstantHelper.FilterModelNavigationConstant, _filterModel.Clone()},
+                {ConstantHelper.IterationsLisNavigationConstant, _iterations},
+                {ConstantHelper.AvailableAssigneesListNavigationConstant, _iterationsDataManager.GetAvailableAssignees(_inputBacklogs)},
+                {ConstantHelper.WorkItemTypesNavigationConstant, _iterationsDataManager.GetAvailableWorkItemTypes(_inputBacklogs)}
             });
         }
 
@@ -380,7 +380,7 @@ namespace LantaTix.Core.ViewModels.Iterations
             {
                 await NavigationService.Navigate<NewWorkItemPageViewModel>(new NavigationParameters()
                 {
-                    {"WorkItemUiModel", selectedWorkItem.Parent}
+                    {ConstantHelper.WorkItemUiModel, selectedWorkItem.Parent}
                 });
             }
         }

@@ -48,7 +48,7 @@ namespace LantaTix.Core.ViewModels.Popups
 
                 // The incoming assignee id and name are kept here because FilterModel.Assignee is
                 // replaced later on, once the assignee list has been built.
-                if (parameters.TryGetValue("FilterModelNavigationConstatn", out BoardFilterOptionsModel filterModel))
+                if (parameters.TryGetValue(ConstantHelper.FilterModelNavigationConstant, out BoardFilterOptionsModel filterModel))
                 {
                     initAssigneeId = filterModel.Assignee?.Id;
                     initAssigneeDisplayName = filterModel.Assignee?.DisplayName;
@@ -169,8 +169,6 @@ namespace LantaTix.Core.ViewModels.Popups
 
                 IEnumerable<string> iterationPaths = await _backlogsDataManager.GetAvailableIterations(backlogs, Settings.CurrentOrganization.OrganizationName);
 
-                var _inputBacklogs = new ObservableRangeCollection<BacklogItemUiModel>(backlogs ?? new List<BacklogItemUiModel>());
-
                 // The full iteration list is fetched only on the first call; later calls reuse
                 // CurrentProjectAllIterations.
                 if (firstCall)
@@ -272,7 +270,7 @@ namespace LantaTix.Core.ViewModels.Popups
                     NavigationParameters parameters = new NavigationParameters();
                     // A clone is sent so that later edits in this popup do not change the model
                     // the caller received.
-                    parameters.Add("FilterModelNavigationConstatn", FilterModel.Clone());
+                    parameters.Add(ConstantHelper.FilterModelNavigationConstant, FilterModel.Clone());
 
                     await NavigationService.GoBackAsync(parameters);
                 }

@@ -48,8 +48,7 @@ namespace LantaTix.Core.ViewModels.Popups
             // two entries.
             model.Priority = model.AvailablePriorities[1];
 
-            var p = new NavigationParameters { { ConstantHelper.WorkItemUiModel, model }, };
-            await NavigationService.Navigate<NewWorkItemPageViewModel>(p);
+            await NavigationService.Navigate<NewWorkItemPageViewModel>(new NavigationParameters { { ConstantHelper.WorkItemUiModel, model }, });
         }));
 
         public ICommand CancelCommand => _cancelCommand ?? (_cancelCommand = new SerialCommand(async () =>

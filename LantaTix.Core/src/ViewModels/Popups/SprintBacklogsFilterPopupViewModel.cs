@@ -104,8 +104,7 @@ namespace LantaTix.Core.ViewModels.Popups
 
                 if (parameters.TryGetValue(ConstantHelper.WorkItemTypesNavigationConstant, out IEnumerable<WorkItemType> workItemTypes))
                 {
-                    var workItemTypesListArg = workItemTypes.ToList();
-                    SetupWorkItemTypes(workItemTypesListArg);
+                    SetupWorkItemTypes(workItemTypes.ToList());
 
                     var type = WorkItemTypes.FirstOrDefault(v => v == FilterModel.Type);
                     if (type != WorkItemType.None)
@@ -240,8 +239,7 @@ namespace LantaTix.Core.ViewModels.Popups
         /// </summary>
         private void SetupWorkItemTypes(IEnumerable<WorkItemType> availableWorkItemTypes)
         {
-            var arg = availableWorkItemTypes.ToList();
-            WorkItemTypes = new ObservableCollection<WorkItemType>(arg);
+            WorkItemTypes = new ObservableCollection<WorkItemType>(availableWorkItemTypes.ToList());
             WorkItemTypes.Insert(0, WorkItemType.AdditionalFilter);
         }
 
